@@ -1,0 +1,36 @@
+using UnityEngine;
+using System.Collections;
+
+public class GrassRespawn : MonoBehaviour
+{
+	public GameObject[] instantiateObjs;
+	public GameObject grassObj;
+	void Start()
+	{
+		StartCoroutine(DelayRespwan());
+	}
+	
+	void OnDestroy()
+	{
+		instantiateObjs = null;
+	}
+
+	IEnumerator DelayRespwan()
+	{
+		yield return new WaitForSeconds(Random.Range(0.1f,5.9f));
+		
+		while(true)
+		{
+			if(grassObj)
+			{
+				yield return new WaitForSeconds(1);
+			}
+			else
+			{
+				yield return new WaitForSeconds(20);
+				grassObj = (GameObject)Instantiate(instantiateObjs[Random.Range(0,instantiateObjs.Length)],this.transform.position,Quaternion.identity);
+			}
+			yield return new WaitForSeconds(0.1f);
+		}
+	}
+}
