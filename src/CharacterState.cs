@@ -1,0 +1,11 @@
+public enum CharacterState
+{
+	Idle,
+	Walking,
+	Jumping,
+	Attacking,
+	Eating,
+	Dragging,
+	Biting,
+	Skill
+}

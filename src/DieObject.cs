@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class DieObject : Photon.MonoBehaviour {
+
+	void DestroyDieObject()
+	{
+		if (photonView.isMine)
+			PhotonNetwork.Destroy(gameObject);
+	}
+}

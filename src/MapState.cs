@@ -1,0 +1,8 @@
+public enum MapState
+{
+	ShowDown,
+	Eater,
+	ZombieExc,
+	AllTeam,
+	AllEnemy
+}

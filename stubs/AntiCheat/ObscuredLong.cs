@@ -1,0 +1,27 @@
+// Stand-in for Anti-Cheat Toolkit's ObscuredLong (kept plain: no job needs the obscuring).
+using System;
+
+namespace CodeStage.AntiCheat.ObscuredTypes
+{
+	public struct ObscuredLong : IEquatable<ObscuredLong>
+	{
+		long value;
+
+		ObscuredLong(long value)
+		{
+			this.value = value;
+		}
+
+		public static implicit operator ObscuredLong(long value) { return new ObscuredLong(value); }
+		public static implicit operator long(ObscuredLong value) { return value.value; }
+		public static ObscuredLong operator ++(ObscuredLong input) { return new ObscuredLong(input.value + 1); }
+		public static ObscuredLong operator --(ObscuredLong input) { return new ObscuredLong(input.value - 1); }
+		public static bool operator ==(ObscuredLong a, ObscuredLong b) { return a.value == b.value; }
+		public static bool operator !=(ObscuredLong a, ObscuredLong b) { return a.value != b.value; }
+
+		public bool Equals(ObscuredLong other) { return value == other.value; }
+		public override bool Equals(object obj) { return obj is ObscuredLong && Equals((ObscuredLong)obj); }
+		public override int GetHashCode() { return value.GetHashCode(); }
+		public override string ToString() { return value.ToString(); }
+	}
+}

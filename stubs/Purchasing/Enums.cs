@@ -1,0 +1,11 @@
+// Stand-in for Unity IAP's enums (UnityEngine.Purchasing).
+namespace UnityEngine.Purchasing
+{
+	public enum ProductType { Consumable, NonConsumable }
+
+	public enum PurchaseProcessingResult { Complete, Pending }
+
+	public enum PurchaseFailureReason { PurchasingUnavailable, ExistingPurchasePending, ProductUnavailable, SignatureInvalid, UserCancelled, PaymentDeclined, DuplicateTransaction, Unknown }
+
+	public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable, AppNotKnown }
+}
