@@ -17,7 +17,6 @@ public class CreateManager : MonoBehaviour {
 	public UILabel lifeLabel;
 	public Transform animalPos;
 	public UILabel nameLabel;
-	public GameObject choiceObj;
 
 	GameObject animalObj;
 	ObscuredInt animalCode = 0;
@@ -64,10 +63,9 @@ public class CreateManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// The info panel destroys itself after this; the choice UI it covered is shown again.
+	/// The info panel destroys itself right after this; the manager keeps nothing of it.
 	/// </summary>
 	public void InfoClose() {
-		choiceObj.SetActive(true);
 	}
 
 	public void OnFaildName() {

@@ -24,9 +24,7 @@ public class CreateSceneIap : MonoBehaviour, IStoreListener {
 	void Start() {
 		ConfigurationBuilder builder = ConfigurationBuilder.Instance(StandardPurchasingModule.Instance());
 		for (int i = 0; i < productIds.Length; i++) {
-			if (!string.IsNullOrEmpty(productIds[i])) {
-				builder.AddProduct(productIds[i], ProductType.NonConsumable);
-			}
+			builder.AddProduct(productIds[i], ProductType.NonConsumable);
 		}
 		UnityPurchasing.Initialize(this, builder);
 	}

@@ -13,13 +13,4 @@ public class Dismember : MonoBehaviour {
 			rb.useGravity = true;
 		}
 	}
-
-	void OnDestroy()
-	{
-		// The parts left the hierarchy, so they go with the ragdoll here.
-		foreach (Transform part in parts) {
-			if (part)
-				Destroy(part.gameObject);
-		}
-	}
 }

@@ -1,8 +1,9 @@
 using UnityEngine;
 
 /// <summary>
-/// One row of the friend list (the "FriendItem" prefab, tagged Player so that FriendListManager's
-/// SetCheck and FinalCheck reach it). Its buttons call OnGo and OnDelete.
+/// One row of the friend list: the "FriendItem" prefab, tagged Player so that FriendListManager's
+/// SetCheck and FinalCheck reach it. Its go button (goButton, shown only for a friend found in a
+/// room) calls OnGo, its delete button OnDelete.
 /// </summary>
 public class FriendListItem : MonoBehaviour {
 	public UILabel nameLabel;
@@ -10,49 +11,38 @@ public class FriendListItem : MonoBehaviour {
 	public GameObject goButton;
 
 	int index;
-	string friendCode;
+	string code;
 
-	public void Init(string friendName, int index, string friendCode) {
-		this.index = index;
-		this.friendCode = friendCode;
+	public void Init(string friendName, int inIndex, string inCode) {
+		index = inIndex;
+		code = inCode;
 		nameLabel.text = friendName;
-		stateLabel.text = "Checking";
 		goButton.SetActive(false);
-		transform.parent = FriendListManager.instance.sv.GetComponentInChildren<UIGrid>().transform;
-		transform.localScale = Vector3.one;
+		transform.SetParent(FriendListManager.instance.sv.GetComponentInChildren<UIGrid>().transform, false);
 	}
 
-	/// <summary>
-	/// Sent after each server's search: a friend found in a room shows the map of the server it
-	/// was found on.
-	/// </summary>
+	// Sent after each server's search: a friend found in a room shows the map of the server it was found on.
 	void SetCheck() {
 		FriendListManager flm = FriendListManager.instance;
 		if (flm.isTempFriendOns[index]) {
-			stateLabel.text = "[00FF00]" + flm.mapNames[flm.tempFriendSevers[index]];
+			stateLabel.text = flm.mapNames[flm.tempFriendSevers[index]];
 			goButton.SetActive(true);
 		}
 	}
 
-	/// <summary>
-	/// Sent once every server was searched.
-	/// </summary>
+	// Sent once every server was searched.
 	void FinalCheck() {
-		SetCheck();
-		if (!FriendListManager.instance.isTempFriendOns[index]) {
+		if (!FriendListManager.instance.isTempFriendOns[index])
 			stateLabel.text = "Offline";
-		}
 	}
 
 	public void OnGo() {
 		FriendListManager flm = FriendListManager.instance;
-		if (flm.isTempFriendOns[index]) {
-			flm.StartCoroutine(flm.OnGoButton(index));
-		}
+		flm.StartCoroutine(flm.OnGoButton(index));
 	}
 
 	public void OnDelete() {
-		FriendListManager.instance.DelFriend(friendCode);
+		FriendListManager.instance.DelFriend(code);
 		Destroy(gameObject);
 	}
 }

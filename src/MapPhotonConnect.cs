@@ -4,8 +4,8 @@ using CodeStage.AntiCheat.ObscuredTypes;
 /// <summary>
 /// A field map's connection start, beside DemoRPGMovement: connects with the version string that
 /// FriendListManager uses for this map's server, then joins the friend's room stored as
-/// INROOMNAME, else any room, creating one when none can be joined. DemoRPGMovement.OnJoinedRoom
-/// takes over from there.
+/// INROOMNAME, else (or when that fails) any room, creating one when none can be joined.
+/// DemoRPGMovement.OnJoinedRoom takes over from there.
 /// </summary>
 public class MapPhotonConnect : MonoBehaviour {
 
@@ -28,7 +28,8 @@ public class MapPhotonConnect : MonoBehaviour {
 		PhotonNetwork.CreateRoom(null);
 	}
 
+	// The friend's room is gone or full: any room, as without one.
 	void OnPhotonJoinRoomFailed() {
-		PhotonNetwork.CreateRoom(null);
+		PhotonNetwork.JoinRandomRoom();
 	}
 }

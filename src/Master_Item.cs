@@ -21,11 +21,6 @@ public class Master_Item : MonoBehaviour {
 	ObscuredInt currCount = 0;
 	ObscuredInt currRank = 0;
 
-	void Awake()
-	{
-		Init();
-	}
-
 	public void Init() {
 		currRank = ObscuredPrefs.GetInt("Master" + code + "/" + GameManager.instans.slot);
 		// The kill count that PlayerPhotonControl.OnExpUp saves for this animal code.
@@ -33,10 +28,8 @@ public class Master_Item : MonoBehaviour {
 		SetView();
 	}
 
+	// Called by the claim button, which SetView shows only below rank 3 with the target reached.
 	public void OnGet() {
-		if (currRank >= 3 || (int)currCount < (int)maxCount) {
-			return;
-		}
 		currRank++;
 		ObscuredPrefs.SetInt("Master" + code + "/" + GameManager.instans.slot, currRank);
 		SetView();

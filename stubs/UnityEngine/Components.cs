@@ -122,12 +122,20 @@ namespace UnityEngine
 
 	public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4, CollidedSides = 1, CollidedAbove = 2, CollidedBelow = 4 }
 
-	// Moves the transform by the motion; nothing collides.
+	// Moves the transform by the motion; the one thing it meets is a flat ground at y = 0, which stops
+	// a move that is not upward there (CollidedBelow), so a controller with gravity stands on it.
 	public sealed class CharacterController : Collider
 	{
 		public CollisionFlags Move(Vector3 motion)
 		{
-			transform.position += motion;
+			Vector3 from = transform.position;
+			Vector3 to = from + motion;
+			if (motion.y <= 0 && from.y >= 0 && to.y <= 0)
+			{
+				transform.position = new Vector3(to.x, 0f, to.z);
+				return CollisionFlags.CollidedBelow;
+			}
+			transform.position = to;
 			return CollisionFlags.None;
 		}
 	}

@@ -109,6 +109,9 @@ namespace UnityEngine
 
 		public static void Reset()
 		{
+			// The old scene unloads first (OnDisable/OnDestroy clear the scripts' static instances).
+			foreach (GameObject go in SceneObjects())
+				if (!go.destroyed && go.m_transform.m_parent == null) go.DestroyTree();
 			foreach (GameObject go in objects) {
 				foreach (Component c in go.m_components) c.destroyed = true;
 				go.destroyed = true;
