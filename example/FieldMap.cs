@@ -182,6 +182,7 @@ public static class FieldMap
 		bc.JawPoint1 = Obj("JawPoint1", p);
 		bc.JawPoint2 = Obj("JawPoint2", p);
 		bc.JawPoint3 = Obj("JawPoint3", p);
+		Obj("DragJoint", p).AddComponent<HingeJoint>();
 		return p;
 	}
 
@@ -221,7 +222,7 @@ public static class FieldMap
 		rag.AddComponent<Rigidbody>();
 		rag.AddComponent<EatObject>().maxExpPoint = 100;
 		rag.AddComponent<Ragdoll_Network>();
-		Obj("CatchPoint", rag).AddComponent<CatchPoint>();
+		Obj("CatchPoint", rag).AddComponent<CatchPoint>().gameObject.AddComponent<Rigidbody>();
 		EngineLoop.RegisterResource("Ragdolls/Player Ragdoll_Deer", rag);
 		GameObject petTag = Obj("PetNmaUi", null);
 		petTag.AddComponent<PhotonView>();

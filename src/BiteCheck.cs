@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Up to three jaws on one player. The slot is the first free one, so every client that holds the
-/// same synced bitePlayer1..3 picks the same slot; a biter already holding a slot keeps it.
+/// same synced bitePlayer1..3 picks the same slot.
 /// </summary>
 public class BiteCheck : MonoBehaviour {
 
@@ -17,42 +17,29 @@ public class BiteCheck : MonoBehaviour {
 
 	public int SetBite(int _weight, int bitePlayer)
 	{
-		if (bitePlayer1 == bitePlayer)
-			return 1;
-		if (bitePlayer2 == bitePlayer)
-			return 2;
-		if (bitePlayer3 == bitePlayer)
-			return 3;
-
-		if (bitePlayer1 == 0) {
+		int slot = bitePlayer1 == 0 ? 1 : bitePlayer2 == 0 ? 2 : bitePlayer3 == 0 ? 3 : 0;
+		if (slot == 1)
 			bitePlayer1 = bitePlayer;
-			weight += _weight;
-			return 1;
-		}
-		if (bitePlayer2 == 0) {
+		else if (slot == 2)
 			bitePlayer2 = bitePlayer;
-			weight += _weight;
-			return 2;
-		}
-		if (bitePlayer3 == 0) {
+		else if (slot == 3)
 			bitePlayer3 = bitePlayer;
-			weight += _weight;
-			return 3;
-		}
-		return 0;
+		else
+			return 0;
+		weight += _weight;
+		return slot;
 	}
 
 	public void UnBite(int _weight, int bitePlayer)
 	{
-		if (bitePlayer1 == bitePlayer) {
+		if (bitePlayer1 == bitePlayer)
 			bitePlayer1 = 0;
-		} else if (bitePlayer2 == bitePlayer) {
+		else if (bitePlayer2 == bitePlayer)
 			bitePlayer2 = 0;
-		} else if (bitePlayer3 == bitePlayer) {
+		else if (bitePlayer3 == bitePlayer)
 			bitePlayer3 = 0;
-		} else {
+		else
 			return;
-		}
 		weight -= _weight;
 	}
 }

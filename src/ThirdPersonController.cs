@@ -152,9 +152,8 @@ public class ThirdPersonController : MonoBehaviour {
 	public void SetSummon(int viewId)
 	{
 		PhotonView v = PhotonView.Find(viewId);
-		if (!isControllable || v == null)
-			return;
-		transform.position = v.transform.position - v.transform.forward * 2f;
+		if (v)
+			transform.position = v.transform.position;
 	}
 
 	public void SetTriggerStyleInt(int num)
@@ -269,10 +268,8 @@ public class ThirdPersonController : MonoBehaviour {
 		_characterState = CharacterState.Idle;
 	}
 
-	/// <summary>
-	/// Only a player with a free jaw slot can be bitten. The jaw's second hit is four times its
-	/// damage, so a quarter of the attack damage keeps each hit at most one attack.
-	/// </summary>
+	// Only a player with a free jaw slot can be bitten; the jaw hangs on it with the attack damage
+	// while the biter's own body is hidden.
 	bool StartBite(GameObject target)
 	{
 		PhotonView pv = ViewOf(target);
@@ -282,7 +279,7 @@ public class ThirdPersonController : MonoBehaviour {
 		_characterState = CharacterState.Biting;
 		photonView.RPC("SkindEnable", PhotonTargets.All, false);
 		jawObj = PhotonNetwork.Instantiate(jawName, pv.transform.position, pv.transform.rotation, 0);
-		jawObj.GetComponent<JawSet>().OnMagnet(weight, pv.gameObject, ps.GetDam(MasterRank(target)) / 4f, photonView.viewID);
+		jawObj.GetComponent<JawSet>().OnMagnet(weight, pv.gameObject, ps.GetDam(MasterRank(target)), photonView.viewID);
 		return true;
 	}
 
@@ -315,12 +312,12 @@ public class ThirdPersonController : MonoBehaviour {
 
 	EatObject FindFood()
 	{
-		// Codes below 20 eat grass, the others meat (the friend objects split the tribes the same way).
-		bool isGrass = TagManager.instans.MyAnimalCode < 20;
+		// The diet that GameManager's eater sprite shows: codes up to 9 eat grass, 10 and 11 both, the others meat.
+		int code = TagManager.instans.MyAnimalCode;
 		EatObject food = null;
 		float dist = attackRange;
 		foreach (EatObject eo in FindObjectsOfType<EatObject>()) {
-			if (eo.isGrassEater == isGrass && InFront(eo.transform, ref dist))
+			if ((eo.isGrassEater ? code <= 11 : code >= 10) && InFront(eo.transform, ref dist))
 				food = eo;
 		}
 		return food;

@@ -1,19 +1,15 @@
 using UnityEngine;
 
+// The battle's end popup (SpecialMapManager.WinTeam): shows the win or the lose sprite.
 public class VictoryPopup : MonoBehaviour {
-
 	public GameObject winSprite;
 	public GameObject loseSprite;
 
-	void OpenSprite()
-	{
+	void OpenSprite() {
 		winSprite.SetActive(true);
-		loseSprite.SetActive(false);
 	}
 
-	void OpenLoseSprite()
-	{
-		winSprite.SetActive(false);
+	void OpenLoseSprite() {
 		loseSprite.SetActive(true);
 	}
 }

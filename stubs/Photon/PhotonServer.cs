@@ -108,7 +108,7 @@ public static class PhotonServer
 			if (s.Value != p.ID)
 				continue;
 			if (s.Key != null)
-				Object.Destroy(s.Key);
+				Object.DestroyImmediate(s.Key);
 			spawned.Remove(s);
 		}
 		Later(delegate
