@@ -1,8 +1,17 @@
-// Stand-in for the "Simple RPG Camera" asset's orbit camera: it follows its target from behind and above,
-// at `distance`, turned by Set_originRotation (x yaw, y pitch), looking at the target plus the offset.
+// Stand-in for the "Simple RPG Camera" asset's orbit camera and its mobile variant: it follows its target
+// from behind and above, at `distance`, turned by Set_originRotation (x yaw, y pitch), looking at the
+// target plus the offset. The two share this body.
 using UnityEngine;
 
-public class SimpleRpgCamera : MonoBehaviour
+public class SimpleRpgCamera : RpgCameraStandIn
+{
+}
+
+public class MobileSimpleRpgCamera : RpgCameraStandIn
+{
+}
+
+public abstract class RpgCameraStandIn : MonoBehaviour
 {
 	public Transform target;
 	public Vector3 targetOffset = Vector3.zero;
