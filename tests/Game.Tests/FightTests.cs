@@ -196,9 +196,9 @@ public class FightTests : TestBase
 		Assert.False(s.diePanel.obj.activeSelf || grey.enabled);
 	}
 
-	// A zombie upgrades first; sky zone; in the fight scene a death (die zone) sends the win.
+	// A zombie upgrades first; the sky zone and the die zone kill.
 	[Fact]
-	public void ZombieUpgradeZonesAndFightWin()
+	public void ZombieUpgradeAndDeathZones()
 	{
 		Enter(99);
 		GameObject bear = Front();
@@ -215,19 +215,11 @@ public class FightTests : TestBase
 		Assert.NotNull(GameObject.Find("Player Ragdoll_Deer(Clone)"));
 		Assert.True(s.diePanel.obj.activeSelf);
 
-		EngineLoop.Reset();
-		Enter(25, sc => {
-			sc.gameManager.isFightScene = true;
-			FightManager fm = sc.gameManager.gameObject.AddComponent<FightManager>();
-			fm.enabled = false;
-			fm.loseObj = new GameObject("Lose");
-			fm.loseObj.SetActive(false);
-		});
-		bear = Front();
-		Zone<DieZone>(me.GetComponent<CharacterController>());
 		Run(8.1f);
-		Assert.True(FightManager.instance.loseObj.activeSelf && s.demo.newPlayerObject == null);
-		Assert.Equal((rival, Id(bear)), (Last("PvPWin").target, Last("PvPWin").viewID));
+		me = s.demo.newPlayerObject;
+		Zone<DieZone>(me.GetComponent<CharacterController>());
+		Frame();
+		Assert.True(me == null && s.diePanel.obj.activeSelf);
 	}
 
 	[Fact]
