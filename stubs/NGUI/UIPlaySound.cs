@@ -3,7 +3,6 @@ using UnityEngine;
 
 public class UIPlaySound : MonoBehaviour
 {
-	public AudioClip audioClip;
 	public int playCount;
 
 	public void Play()

@@ -3,9 +3,6 @@ using UnityEngine;
 
 public abstract class UITweener : MonoBehaviour
 {
-	public enum Style { Once, Loop, PingPong }
-
-	public Style style = Style.Once;
 	public float duration = 1f;
 
 	float mFactor;
@@ -16,15 +13,8 @@ public abstract class UITweener : MonoBehaviour
 	void Update()
 	{
 		mFactor += (duration > 0f ? Time.deltaTime / duration : 1f) * mDirection;
-		if (style == Style.Loop)
-			mFactor -= Mathf.Floor(mFactor);
-		else if (style == Style.PingPong && (mFactor > 1f || mFactor < 0f))
-		{
-			mFactor = Mathf.Clamp01(mFactor);
-			mDirection = -mDirection;
-		}
 		Sample(Mathf.Clamp01(mFactor));
-		if (style == Style.Once && (mFactor > 1f || mFactor < 0f))
+		if (mFactor > 1f || mFactor < 0f)
 		{
 			mFactor = Mathf.Clamp01(mFactor);
 			enabled = false;
@@ -33,18 +23,14 @@ public abstract class UITweener : MonoBehaviour
 
 	public void Play()
 	{
-		Play(true);
-	}
-
-	public void Play(bool forward)
-	{
-		mDirection = forward ? 1f : -1f;
+		mDirection = 1f;
 		enabled = true;
 	}
 
 	public void PlayReverse()
 	{
-		Play(false);
+		mDirection = -1f;
+		enabled = true;
 	}
 
 	public void ResetToBeginning()

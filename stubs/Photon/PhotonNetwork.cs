@@ -3,15 +3,11 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-public enum PhotonTargets { All, Others, MasterClient, AllBuffered, OthersBuffered, AllViaServer, AllBufferedViaServer }
+public enum PhotonTargets { All, Others, MasterClient, AllBuffered, OthersBuffered }
 
-public enum ConnectionState { Disconnected, Connecting, Connected, Disconnecting, InitializingApplication }
+public enum ConnectionState { Disconnected, Connecting, Connected, Disconnecting }
 
-public enum DisconnectCause
-{
-	ExceptionOnConnect, SecurityExceptionOnConnect, Exception, DisconnectByServerTimeout, DisconnectByClientTimeout,
-	DisconnectByServerLogic, DisconnectByServerUserLimit, InternalReceiveException, InvalidAuthentication, MaxCcuReached
-}
+public enum DisconnectCause { }
 
 [System.AttributeUsage(System.AttributeTargets.Method)]
 public class PunRPC : System.Attribute
@@ -26,7 +22,6 @@ public static class PhotonNetwork
 	public static AuthenticationValues AuthValues { get; set; }
 	public static List<FriendInfo> Friends { get; internal set; }
 	public static ConnectionState connectionState { get; internal set; }
-	public static bool insideLobby { get; internal set; }
 	public static PhotonPlayer player { get; internal set; } = new PhotonPlayer(true, "");
 
 	public static string playerName { get { return player.name; } set { player.name = value; } }
@@ -48,7 +43,6 @@ public static class PhotonNetwork
 		AuthValues = null;
 		Friends = null;
 		connectionState = ConnectionState.Disconnected;
-		insideLobby = false;
 		player = new PhotonPlayer(true, "");
 	}
 
@@ -70,10 +64,7 @@ public static class PhotonNetwork
 				player.userId = AuthValues.UserId;
 			PhotonServer.players.Add(player);
 			if (autoJoinLobby)
-			{
-				insideLobby = true;
 				PhotonServer.Broadcast("OnJoinedLobby", null);
-			}
 			else
 				PhotonServer.Broadcast("OnConnectedToMaster", null);
 		});
@@ -130,15 +121,15 @@ public static class PhotonNetwork
 			if (!connected || room != null)
 				return;
 			Room r = PhotonServer.FindRoom(player.app, roomName);
-			if (r == null || !r.open || r.full)
-				PhotonServer.Broadcast("OnPhotonJoinRoomFailed", new object[] { (short)(r == null ? 32758 : 32764), r == null ? "Game does not exist" : "Game closed" });
+			if (r == null)
+				PhotonServer.Broadcast("OnPhotonJoinRoomFailed", new object[] { (short)32758, "Game does not exist" });
 			else
 				PhotonServer.EnterLocal(r, false);
 		});
 		return true;
 	}
 
-	// only visible, open rooms that are not full
+	// only visible rooms
 	public static bool JoinRandomRoom()
 	{
 		if (!OnMaster("JoinRandomRoom"))
@@ -147,7 +138,7 @@ public static class PhotonNetwork
 		{
 			if (!connected || room != null)
 				return;
-			Room r = PhotonServer.rooms.Find(x => x.app == player.app && x.visible && x.open && !x.full);
+			Room r = PhotonServer.rooms.Find(x => x.app == player.app && x.visible);
 			if (r == null)
 				PhotonServer.Broadcast("OnPhotonRandomJoinFailed", new object[] { (short)32760, "No match found" });
 			else
@@ -169,7 +160,6 @@ public static class PhotonNetwork
 			foreach (string name in friendsToFind)
 			{
 				FriendInfo info = new FriendInfo();
-				info.Name = name;
 				PhotonPlayer p = PhotonServer.players.Find(x => x.app == player.app && x.room != null && x.FriendKey == name)
 					?? PhotonServer.players.Find(x => x.app == player.app && x.FriendKey == name);
 				if (p != null)
@@ -188,17 +178,12 @@ public static class PhotonNetwork
 
 	public static GameObject Instantiate(string prefabName, Vector3 position, Quaternion rotation, byte group)
 	{
-		return Instantiate(prefabName, position, rotation, group, null);
-	}
-
-	public static GameObject Instantiate(string prefabName, Vector3 position, Quaternion rotation, byte group, object[] data)
-	{
 		if (room == null)
 		{
 			Debug.LogError("PUN: Failed to Instantiate prefab: " + prefabName + ". Client should be in a room.");
 			return null;
 		}
-		return PhotonServer.Spawn(prefabName, position, rotation, player, data, null);
+		return PhotonServer.Spawn(prefabName, position, rotation, player, null);
 	}
 
 	public static GameObject InstantiateSceneObject(string prefabName, Vector3 position, Quaternion rotation, byte group, object[] data)
@@ -208,7 +193,7 @@ public static class PhotonNetwork
 			Debug.LogError("PUN: Failed to InstantiateSceneObject prefab: " + prefabName + ". Client is not the MasterClient in this room.");
 			return null;
 		}
-		return PhotonServer.Spawn(prefabName, position, rotation, null, data, null);
+		return PhotonServer.Spawn(prefabName, position, rotation, null, null);
 	}
 
 	public static void Destroy(PhotonView targetView)

@@ -20,8 +20,6 @@ public class PhotonPlayer
 		ID = -1;
 	}
 
-	public bool isMasterClient { get { return room != null && room.masterId == ID; } }
-
 	internal string FriendKey { get { return string.IsNullOrEmpty(userId) ? name : userId; } }
 
 	// a player of the room this client is in
@@ -60,14 +58,10 @@ public class Room : RoomInfo
 		this.name = name;
 	}
 
-	public bool open { get; set; } = true;
 	public bool visible { get; set; } = true;
-	public int maxPlayers { get; set; }	// 0: no limit
-	public int playerCount { get { return players.Count; } }
-	internal bool full { get { return maxPlayers > 0 && players.Count >= maxPlayers; } }
 
 	// a null value removes the key
-	public void SetCustomProperties(ExitGames.Client.Photon.Hashtable propertiesToSet, ExitGames.Client.Photon.Hashtable expectedValues = null, bool webForward = false)
+	public void SetCustomProperties(ExitGames.Client.Photon.Hashtable propertiesToSet)
 	{
 		foreach (KeyValuePair<object, object> entry in new List<KeyValuePair<object, object>>(propertiesToSet))
 		{
@@ -77,16 +71,10 @@ public class Room : RoomInfo
 				props[entry.Key] = entry.Value;
 		}
 	}
-
-	public override string ToString()
-	{
-		return "Room: '" + name + "' " + (visible ? "visible" : "hidden") + "," + (open ? "open" : "closed") + " " + playerCount + "/" + maxPlayers;
-	}
 }
 
 public class FriendInfo
 {
-	public string Name { get; internal set; }
 	public bool IsOnline { get; internal set; }
 	public string Room { get; internal set; } = "";
 	public bool IsInRoom { get { return IsOnline && !string.IsNullOrEmpty(Room); } }

@@ -24,7 +24,6 @@ public static class PhotonServer
 		public string prefab;
 		public Vector3 position;
 		public Quaternion rotation;
-		public object[] data;
 		public int[] ids;
 	}
 
@@ -67,10 +66,9 @@ public static class PhotonServer
 
 	// A remote player connected to app; in room roomName unless that is null (the room is made when missing,
 	// its first player is its creator and master).
-	public static PhotonPlayer AddPlayer(string app, string roomName, string name, string userId = null)
+	public static PhotonPlayer AddPlayer(string app, string roomName, string name)
 	{
 		PhotonPlayer p = new PhotonPlayer(false, name);
-		p.userId = userId;
 		p.app = app;
 		players.Add(p);
 		if (roomName == null)
@@ -126,20 +124,19 @@ public static class PhotonServer
 
 	// The remote player (in a room) instantiates a prefab: on this client it is created at once when this client
 	// is in that room (views owned by that player, ids set before Awake, OnPhotonInstantiate), else when it joins.
-	public static GameObject Instantiate(PhotonPlayer owner, string prefabName, Vector3 position, Quaternion rotation, object[] data = null)
+	public static GameObject Instantiate(PhotonPlayer owner, string prefabName, Vector3 position, Quaternion rotation)
 	{
 		Cached c = new Cached();
 		c.owner = owner;
 		c.prefab = prefabName;
 		c.position = position;
 		c.rotation = rotation;
-		c.data = data;
 		GameObject prefab = Resources.Load(prefabName) as GameObject;
 		c.ids = new int[prefab == null ? 1 : Mathf.Max(1, ViewsOf(prefab).Length)];
 		for (int i = 0; i < c.ids.Length; i++)
 			c.ids[i] = NewViewId(owner);
 		owner.room.cached.Add(c);
-		return owner.room == PhotonNetwork.room ? Spawn(c.prefab, position, rotation, owner, data, c.ids) : null;
+		return owner.room == PhotonNetwork.room ? Spawn(c.prefab, position, rotation, owner, c.ids) : null;
 	}
 
 	// An RPC from a remote player reaches this client's copy of the view.
@@ -149,7 +146,7 @@ public static class PhotonServer
 		if (view == null)
 			Debug.LogError("PUN: Received RPC \"" + method + "\" for viewID " + viewID + " but this PhotonView does not exist!");
 		else
-			Execute(view, method, args, sender);
+			Execute(view, method, args);
 	}
 
 	// A serialized stream from a remote player: OnPhotonSerializeView for reading these values.
@@ -159,7 +156,7 @@ public static class PhotonServer
 		if (view == null)
 			Debug.LogError("PUN: Received OnSerialization for viewID " + viewID + " but this PhotonView does not exist!");
 		else
-			Observe(view, new PhotonStream(false, values), new PhotonMessageInfo(sender, view));
+			Observe(view, new PhotonStream(false, values));
 	}
 
 	// The values this client last wrote for that view (null: none yet).
@@ -168,19 +165,6 @@ public static class PhotonServer
 		object[] values;
 		streams.TryGetValue(viewID, out values);
 		return values;
-	}
-
-	// The connection fails: OnConnectionFail(cause), then OnDisconnectedFromPhoton.
-	public static void DropConnection(DisconnectCause cause)
-	{
-		if (PhotonNetwork.connectionState == ConnectionState.Disconnected)
-			return;
-		DropLocal();
-		Later(delegate
-		{
-			Broadcast("OnConnectionFail", cause);
-			Broadcast("OnDisconnectedFromPhoton", null);
-		});
 	}
 
 	// ---- the client's side ----
@@ -237,12 +221,11 @@ public static class PhotonServer
 		r.players.Add(me);
 		if (r.masterId == 0)
 			r.masterId = me.ID;
-		PhotonNetwork.insideLobby = false;
 		if (created)
 			Broadcast("OnCreatedRoom", null);
 		Broadcast("OnJoinedRoom", null);
 		foreach (Cached c in r.cached.ToArray())
-			Spawn(c.prefab, c.position, c.rotation, c.owner, c.data, c.ids);
+			Spawn(c.prefab, c.position, c.rotation, c.owner, c.ids);
 	}
 
 	// leaves the room (network objects here are removed) and the server
@@ -263,7 +246,6 @@ public static class PhotonServer
 		players.Remove(me);
 		me.app = null;
 		PhotonNetwork.connectionState = ConnectionState.Disconnected;
-		PhotonNetwork.insideLobby = false;
 	}
 
 	// takes p out of its room; gives the new master when the master left
@@ -305,7 +287,7 @@ public static class PhotonServer
 	}
 
 	// as PUN: the ids go onto the prefab's views before it is cloned, so that Awake sees them
-	internal static GameObject Spawn(string prefabName, Vector3 position, Quaternion rotation, PhotonPlayer owner, object[] data, int[] ids)
+	internal static GameObject Spawn(string prefabName, Vector3 position, Quaternion rotation, PhotonPlayer owner, int[] ids)
 	{
 		GameObject prefab = Resources.Load(prefabName) as GameObject;
 		if (prefab == null)
@@ -333,12 +315,9 @@ public static class PhotonServer
 		if (views.Length == 0)
 			views = new PhotonView[] { go.AddComponent<PhotonView>() };	// a blank placeholder prefab
 		for (int i = 0; i < views.Length; i++)
-		{
 			views[i].viewID = ids[i];
-			views[i].instantiationData = data;
-		}
 		spawned.Add(new KeyValuePair<GameObject, int>(go, owner == null ? 0 : owner.ID));
-		go.SendMessage("OnPhotonInstantiate", new PhotonMessageInfo(owner, null), SendMessageOptions.DontRequireReceiver);
+		go.SendMessage("OnPhotonInstantiate", new PhotonMessageInfo(), SendMessageOptions.DontRequireReceiver);
 		return go;
 	}
 
@@ -372,11 +351,11 @@ public static class PhotonServer
 		if (others)
 			Outbox.Add(new Sent { viewID = view.viewID, method = method, target = target, args = args });
 		if (here)
-			Execute(view, method, args, PhotonNetwork.player);
+			Execute(view, method, args);
 	}
 
 	// runs the [PunRPC] method of that name whose parameters fit, on each component of the view's object
-	static void Execute(PhotonView view, string method, object[] args, PhotonPlayer sender)
+	static void Execute(PhotonView view, string method, object[] args)
 	{
 		if (args == null)
 			args = new object[0];
@@ -393,7 +372,7 @@ public static class PhotonServer
 				{
 					call = new object[ps.Length];
 					args.CopyTo(call, 0);
-					call[args.Length] = new PhotonMessageInfo(sender, view);
+					call[args.Length] = new PhotonMessageInfo();
 				}
 				if (!Fits(ps, call))
 					continue;
@@ -421,13 +400,13 @@ public static class PhotonServer
 	}
 
 	// observed = the components of the view's object that have OnPhotonSerializeView
-	static void Observe(PhotonView view, PhotonStream stream, PhotonMessageInfo info)
+	static void Observe(PhotonView view, PhotonStream stream)
 	{
 		foreach (UnityEngine.MonoBehaviour mb in view.GetComponents<UnityEngine.MonoBehaviour>())
 		{
 			MethodInfo m = mb.GetType().GetMethod("OnPhotonSerializeView", Methods, null, new System.Type[] { typeof(PhotonStream), typeof(PhotonMessageInfo) }, null);
 			if (m != null)
-				m.Invoke(mb, new object[] { stream, info });
+				m.Invoke(mb, new object[] { stream, new PhotonMessageInfo() });
 		}
 	}
 
@@ -445,7 +424,7 @@ public static class PhotonServer
 			PhotonStream stream = new PhotonStream(true, null);
 			try
 			{
-				Observe(view, stream, new PhotonMessageInfo(PhotonNetwork.player, view));
+				Observe(view, stream);
 			}
 			catch (System.Exception e)
 			{

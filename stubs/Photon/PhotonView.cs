@@ -15,7 +15,6 @@ public class PhotonView : Photon.MonoBehaviour
 {
 	public int viewIdField;
 	public int ownerId;
-	public object[] instantiationData { get; set; }
 
 	public int viewID
 	{
@@ -23,8 +22,6 @@ public class PhotonView : Photon.MonoBehaviour
 		set { viewIdField = value; ownerId = value / 1000; }
 	}
 
-	public int CreatorActorNr { get { return viewIdField / 1000; } }
-	public bool isSceneView { get { return CreatorActorNr == 0; } }
 	public PhotonPlayer owner { get { return PhotonPlayer.Find(ownerId); } }
 	public bool isOwnerActive { get { return ownerId != 0 && owner != null; } }
 
@@ -79,16 +76,6 @@ public static class Extensions
 
 public struct PhotonMessageInfo
 {
-	public readonly PhotonPlayer sender;
-	public readonly PhotonView photonView;
-	public readonly double timestamp;
-
-	public PhotonMessageInfo(PhotonPlayer player, PhotonView view)
-	{
-		sender = player;
-		photonView = view;
-		timestamp = Time.time;
-	}
 }
 
 public class PhotonStream
@@ -105,7 +92,6 @@ public class PhotonStream
 	}
 
 	public bool isWriting { get { return write; } }
-	public bool isReading { get { return !write; } }
 	public int Count { get { return data.Count; } }
 
 	public void SendNext(object obj)

@@ -6,12 +6,10 @@ namespace UnityEngine.Purchasing
 	public class ProductDefinition
 	{
 		public string id { get; private set; }
-		public ProductType type { get; private set; }
 
-		internal ProductDefinition(string id, ProductType type)
+		internal ProductDefinition(string id)
 		{
 			this.id = id;
-			this.type = type;
 		}
 	}
 
@@ -40,9 +38,9 @@ namespace UnityEngine.Purchasing
 		public ProductDefinition definition { get; private set; }
 		public ProductMetadata metadata { get; private set; }
 
-		internal Product(string id, ProductType type)
+		internal Product(string id)
 		{
-			definition = new ProductDefinition(id, type);
+			definition = new ProductDefinition(id);
 			metadata = new ProductMetadata(id);
 		}
 	}

@@ -26,7 +26,7 @@ namespace UnityEngine.Purchasing
 		public ConfigurationBuilder AddProduct(string id, ProductType type)
 		{
 			if (products.WithID(id) == null)
-				products.list.Add(new Product(id, type));
+				products.list.Add(new Product(id));
 			return this;
 		}
 	}

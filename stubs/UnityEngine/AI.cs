@@ -14,10 +14,6 @@ namespace UnityEngine.AI
 
 		public NavMeshAgent() { all.Add(this); }
 
-		public Vector3 destination { get { return target; } set { SetDestination(value); } }
-		public bool hasPath { get { return hasDestination; } }
-		public float remainingDistance { get { return hasDestination ? Vector3.Distance(transform.position, target) : 0f; } }
-
 		public bool SetDestination(Vector3 target)
 		{
 			this.target = target;

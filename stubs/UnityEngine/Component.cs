@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine: Component, Behaviour and Transform (parent chain, world pose from local values).
 using System;
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -18,10 +17,7 @@ namespace UnityEngine
 		public Component GetComponent(Type type) { return m_go.GetComponent(type); }
 		public T[] GetComponents<T>() { return m_go.GetComponents<T>(); }
 		public T GetComponentInChildren<T>() { return m_go.GetComponentInChildren<T>(); }
-		public T GetComponentInChildren<T>(bool includeInactive) { return m_go.GetComponentInChildren<T>(includeInactive); }
 		public T[] GetComponentsInChildren<T>() { return m_go.GetComponentsInChildren<T>(); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive) { return m_go.GetComponentsInChildren<T>(includeInactive); }
-		public T GetComponentInParent<T>() { return m_go.GetComponentInParent<T>(); }
 
 		public void SendMessage(string methodName) { m_go.SendMessage(methodName); }
 		public void SendMessage(string methodName, object value) { m_go.SendMessage(methodName, value); }
@@ -46,7 +42,7 @@ namespace UnityEngine
 		}
 	}
 
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		internal Vector3 m_localPosition;
 		internal Quaternion m_localRotation = Quaternion.identity;
@@ -57,7 +53,6 @@ namespace UnityEngine
 		public Vector3 localPosition { get { return m_localPosition; } set { m_localPosition = value; } }
 		public Quaternion localRotation { get { return m_localRotation; } set { m_localRotation = value; } }
 		public Vector3 localScale { get { return m_localScale; } set { m_localScale = value; } }
-		public Vector3 localEulerAngles { get { return m_localRotation.eulerAngles; } set { m_localRotation = Quaternion.Euler(value); } }
 
 		public Vector3 position {
 			get { return m_parent == null ? m_localPosition : m_parent.TransformPoint(m_localPosition); }
@@ -72,8 +67,6 @@ namespace UnityEngine
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 		public Vector3 lossyScale { get { return m_parent == null ? m_localScale : Vector3.Scale(m_parent.lossyScale, m_localScale); } }
 		public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
-		public Vector3 right { get { return rotation * Vector3.right; } }
-		public Vector3 up { get { return rotation * Vector3.up; } }
 
 		public Transform root {
 			get {
@@ -86,7 +79,6 @@ namespace UnityEngine
 		public Transform parent { get { return m_parent; } set { SetParent(value, true); } }
 		public int childCount { get { return m_children.Count; } }
 		public Transform GetChild(int index) { return m_children[index]; }
-		public IEnumerator GetEnumerator() { return m_children.ToArray().GetEnumerator(); }
 
 		public Transform Find(string name)
 		{
@@ -100,8 +92,6 @@ namespace UnityEngine
 			}
 			return t;
 		}
-
-		public void SetParent(Transform parent) { SetParent(parent, true); }
 
 		// Reparenting keeps the world pose (worldPositionStays) and updates the activation of the
 		// moved subtree as Unity does.
@@ -139,11 +129,7 @@ namespace UnityEngine
 			return Div(Quaternion.Inverse(m_localRotation) * (q - m_localPosition), m_localScale);
 		}
 
-		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-		public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
-
-		public void Translate(Vector3 translation) { position += TransformDirection(translation); }
-		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
+		public void Translate(float x, float y, float z) { position += rotation * new Vector3(x, y, z); }
 		public void Rotate(Vector3 eulerAngles) { m_localRotation = m_localRotation * Quaternion.Euler(eulerAngles); }
 		public void Rotate(float xAngle, float yAngle, float zAngle) { Rotate(new Vector3(xAngle, yAngle, zAngle)); }
 		public void LookAt(Transform target) { LookAt(target.position); }

@@ -32,7 +32,7 @@ namespace UnityEngine
 		// Perspective projection onto Screen.width x Screen.height (pixels, z = depth).
 		public Vector3 WorldToScreenPoint(Vector3 position)
 		{
-			Vector3 p = transform.InverseTransformDirection(position - transform.position);
+			Vector3 p = Quaternion.Inverse(transform.rotation) * (position - transform.position);
 			float h = Screen.height * 0.5f, k = h / ((float)Math.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad) * (p.z == 0f ? 1e-6f : p.z));
 			return new Vector3(Screen.width * 0.5f + p.x * k, h + p.y * k, p.z);
 		}
@@ -47,8 +47,6 @@ namespace UnityEngine
 	public sealed class AudioSource : Behaviour
 	{
 		public AudioClip clip;
-		public float volume = 1f;
-		public bool loop;
 		[NonSerialized] bool playing;
 
 		public bool isPlaying { get { return playing; } }
@@ -61,10 +59,9 @@ namespace UnityEngine
 
 		public void Stop() { playing = false; }
 		public void PlayOneShot(AudioClip clip) { EngineLoop.audioPlayed.Add((this, clip)); }
-		public void PlayOneShot(AudioClip clip, float volumeScale) { PlayOneShot(clip); }
 	}
 
-	// Keeps its parameters; Play is recorded in EngineLoop.animatorPlays.
+	// Keeps its parameters.
 	public sealed class Animator : Behaviour
 	{
 		[NonSerialized] Dictionary<string, object> parameters = new Dictionary<string, object>();
@@ -82,8 +79,6 @@ namespace UnityEngine
 		public int GetInteger(string name) { return Get<int>(name); }
 		public void SetInteger(string name, int value) { parameters[name] = value; }
 		public void SetTrigger(string name) { parameters[name] = true; }
-		public void ResetTrigger(string name) { parameters[name] = false; }
-		public void Play(string stateName) { EngineLoop.animatorPlays.Add((this, stateName)); }
 	}
 
 	public class Renderer : Component
@@ -120,7 +115,7 @@ namespace UnityEngine
 		public float height = 2f;
 	}
 
-	public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4, CollidedSides = 1, CollidedAbove = 2, CollidedBelow = 4 }
+	public enum CollisionFlags { None = 0, CollidedBelow = 4 }
 
 	// Moves the transform by the motion; the one thing it meets is a flat ground at y = 0, which stops
 	// a move that is not upward there (CollidedBelow), so a controller with gravity stands on it.

@@ -19,7 +19,6 @@ namespace UnityEngine
 		public static List<(Rect rect, string text)> guiLabels = new List<(Rect, string)>();
 		public static List<(Rect rect, Texture texture)> guiTextures = new List<(Rect, Texture)>();
 		public static List<(AudioSource source, AudioClip clip)> audioPlayed = new List<(AudioSource, AudioClip)>();
-		public static List<(Animator animator, string state)> animatorPlays = new List<(Animator, string)>();
 		public static List<string> errors = new List<string>();
 
 		// The current scene's name: a host sets it when it builds a scene; a level load sets it.
@@ -28,7 +27,7 @@ namespace UnityEngine
 		// Input a host or test feeds in; the *Down sets last one frame.
 		public static Vector3 mousePosition;
 		public static HashSet<int> mouseButtons = new HashSet<int>(), mouseButtonsDown = new HashSet<int>();
-		public static HashSet<KeyCode> keys = new HashSet<KeyCode>(), keysDown = new HashSet<KeyCode>();
+		public static HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
 		public static Dictionary<string, float> axes = new Dictionary<string, float>();
 
 		// Settings: environment variables read on each access; Reset restores their process-start values.
@@ -138,12 +137,10 @@ namespace UnityEngine
 			guiLabels.Clear();
 			guiTextures.Clear();
 			audioPlayed.Clear();
-			animatorPlays.Clear();
 			errors.Clear();
 			mousePosition = Vector3.zero;
 			mouseButtons.Clear();
 			mouseButtonsDown.Clear();
-			keys.Clear();
 			keysDown.Clear();
 			axes.Clear();
 			foreach (KeyValuePair<string, string> kv in startSettings) Environment.SetEnvironmentVariable(kv.Key, kv.Value);

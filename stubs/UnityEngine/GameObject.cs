@@ -24,7 +24,6 @@ namespace UnityEngine
 		}
 
 		public Transform transform { get { return m_transform; } }
-		public GameObject gameObject { get { return this; } }
 		public string tag { get { return m_tag; } set { m_tag = value; } }
 		public bool CompareTag(string tag) { return m_tag == tag; }
 
@@ -106,14 +105,12 @@ namespace UnityEngine
 			return c;
 		}
 
-		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
-
-		public Component AddComponent(Type componentType)
+		public T AddComponent<T>() where T : Component
 		{
-			Component c = Attach(componentType);
+			Component c = Attach(typeof(T));
 			MonoBehaviour mb = c as MonoBehaviour;
 			if (mb != null && activeInHierarchy) mb.Wake();
-			return c;
+			return (T)c;
 		}
 
 		public T GetComponent<T>()
@@ -138,11 +135,9 @@ namespace UnityEngine
 			return list.ToArray();
 		}
 
-		public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
-
-		public T GetComponentInChildren<T>(bool includeInactive)
+		public T GetComponentInChildren<T>()
 		{
-			T[] all = GetComponentsInChildren<T>(includeInactive);
+			T[] all = GetComponentsInChildren<T>(false);
 			return all.Length > 0 ? all[0] : default(T);
 		}
 
@@ -161,16 +156,6 @@ namespace UnityEngine
 			foreach (Component c in m_components)
 				if (c is T) list.Add((T)(object)c);
 			foreach (Transform ch in m_transform.m_children) ch.m_go.Collect(list, includeInactive);
-		}
-
-		public T GetComponentInParent<T>()
-		{
-			for (Transform t = m_transform; t != null; t = t.m_parent)
-				if (t.m_go.activeInHierarchy) {
-					T c = t.m_go.GetComponent<T>();
-					if (c != null) return c;
-				}
-			return default(T);
 		}
 
 		public void SendMessage(string methodName) { Send(methodName, null, false, SendMessageOptions.RequireReceiver); }

@@ -71,19 +71,12 @@ namespace UnityEngine
 			return co;
 		}
 
-		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
-
-		public Coroutine StartCoroutine(string methodName, object value)
+		public Coroutine StartCoroutine(string methodName)
 		{
 			for (Type t = GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
-				foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
-					if (m.Name != methodName || !typeof(IEnumerator).IsAssignableFrom(m.ReturnType)) continue;
-					int n = m.GetParameters().Length;
-					if (n > 1 || (n == 1 && value == null)) continue;
-					Coroutine co = StartCoroutine((IEnumerator)m.Invoke(this, n == 0 ? null : new object[] { value }));
-					if (co != null) co.methodName = methodName;
-					return co;
-				}
+				foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					if (m.Name == methodName && typeof(IEnumerator).IsAssignableFrom(m.ReturnType) && m.GetParameters().Length == 0)
+						return StartCoroutine((IEnumerator)m.Invoke(this, null));
 			Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
 			return null;
 		}
@@ -92,14 +85,6 @@ namespace UnityEngine
 		{
 			foreach (Coroutine co in EngineLoop.coroutines)
 				if (co.owner == (object)this && co.root == routine) co.done = true;
-		}
-
-		public void StopCoroutine(Coroutine routine) { if (routine != null && routine.owner == (object)this) routine.done = true; }
-
-		public void StopCoroutine(string methodName)
-		{
-			foreach (Coroutine co in EngineLoop.coroutines)
-				if (co.owner == (object)this && co.methodName == methodName) co.done = true;
 		}
 
 		public void StopAllCoroutines()
@@ -115,7 +100,6 @@ namespace UnityEngine
 	{
 		internal MonoBehaviour owner;
 		internal Stack<IEnumerator> stack = new Stack<IEnumerator>();
-		internal string methodName;
 		internal object wait;
 		internal double resumeAt;
 		internal int frame;
@@ -129,11 +113,7 @@ namespace UnityEngine
 		public WaitForSeconds(float seconds) { m_Seconds = seconds; }
 	}
 
-	public class AsyncOperation : YieldInstruction
-	{
-		public bool isDone { get { return true; } }
-		public float progress { get { return 1f; } }
-	}
+	public class AsyncOperation : YieldInstruction { }
 
 	public struct AnimatorStateInfo { }
 

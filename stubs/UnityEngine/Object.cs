@@ -10,15 +10,12 @@ namespace UnityEngine
 	{
 		internal string m_name = "";
 		internal bool destroyed;
-		static int nextId;
-		int instanceId = ++nextId;
 
 		public string name {
 			get { Component c = this as Component; return c != null && (object)c.m_go != null ? c.m_go.m_name : m_name; }
 			set { Component c = this as Component; if (c != null && (object)c.m_go != null) c.m_go.m_name = value; else m_name = value; }
 		}
 
-		public int GetInstanceID() { return instanceId; }
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 		public override bool Equals(object other) { return base.Equals(other); }
 		public override int GetHashCode() { return base.GetHashCode(); }
@@ -34,10 +31,8 @@ namespace UnityEngine
 		public static bool operator !=(Object x, Object y) { return !(x == y); }
 		public static implicit operator bool(Object exists) { return !IsNull(exists); }
 
-		public static Object Instantiate(Object original) { return Clone(original, false, Vector3.zero, Quaternion.identity); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Clone(original, true, position, rotation); }
-		public static T Instantiate<T>(T original) where T : Object { return (T)Clone(original, false, Vector3.zero, Quaternion.identity); }
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Clone(original, true, position, rotation); }
+		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Clone(original, position, rotation); }
+		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Clone(original, position, rotation); }
 
 		public static void Destroy(Object obj)
 		{
@@ -82,14 +77,13 @@ namespace UnityEngine
 
 		// Clones a GameObject with its children and components; references inside the cloned
 		// hierarchy are pointed at the clones; then Awake/OnEnable of the active clones.
-		static Object Clone(Object original, bool place, Vector3 position, Quaternion rotation)
+		static Object Clone(Object original, Vector3 position, Quaternion rotation)
 		{
 			if (IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
 			Component comp = original as Component;
 			GameObject src = comp != null ? comp.m_go : original as GameObject;
 			if ((object)src == null) {
 				Object copy = (Object)original.MemberwiseClone();
-				copy.instanceId = ++nextId;
 				copy.m_name = original.m_name + "(Clone)";
 				return copy;
 			}
@@ -99,8 +93,8 @@ namespace UnityEngine
 			GameObject root = CloneTree(src, null, map, comps, nodes);
 			foreach (Component c in comps) CopyFields(c, (Component)map[c], map);
 			root.m_name = src.m_name + "(Clone)";
-			root.m_transform.m_localPosition = place ? position : src.m_transform.position;
-			root.m_transform.m_localRotation = place ? rotation : src.m_transform.rotation;
+			root.m_transform.m_localPosition = position;
+			root.m_transform.m_localRotation = rotation;
 			GameObject.Apply(nodes, new bool[nodes.Count]);
 			return comp != null ? map[comp] : root;
 		}
@@ -187,7 +181,6 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Field)]
 	public class TooltipAttribute : Attribute
 	{
-		public readonly string tooltip;
-		public TooltipAttribute(string tooltip) { this.tooltip = tooltip; }
+		public TooltipAttribute(string tooltip) { }
 	}
 }

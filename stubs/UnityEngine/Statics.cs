@@ -93,21 +93,14 @@ namespace UnityEngine
 		public static double dspTime { get { return EngineLoop.DspTime(); } }
 	}
 
-	public enum KeyCode
-	{
-		None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-		Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-		UpArrow = 273, DownArrow, RightArrow, LeftArrow
-	}
+	public enum KeyCode { Escape = 27, C = 99 }
 
-	// Fed by the host through EngineLoop.mousePosition, mouseButtons(Down), keys(Down), axes.
+	// Fed by the host through EngineLoop.mousePosition, mouseButtons(Down), keysDown, axes.
 	public sealed class Input
 	{
 		public static Vector3 mousePosition { get { return EngineLoop.mousePosition; } }
 		public static bool GetMouseButton(int button) { return EngineLoop.mouseButtons.Contains(button); }
 		public static bool GetMouseButtonDown(int button) { return EngineLoop.mouseButtonsDown.Contains(button); }
-		public static bool GetKey(KeyCode key) { return EngineLoop.keys.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return EngineLoop.keysDown.Contains(key); }
 
 		public static float GetAxis(string axisName)
@@ -146,18 +139,12 @@ namespace UnityEngine
 		}
 
 		public static int GetInt(string key) { return Get(key, 0); }
-		public static int GetInt(string key, int defaultValue) { return Get(key, defaultValue); }
 		public static void SetInt(string key, int value) { prefs[key] = value; }
 		public static float GetFloat(string key) { return Get(key, 0f); }
-		public static float GetFloat(string key, float defaultValue) { return Get(key, defaultValue); }
 		public static void SetFloat(string key, float value) { prefs[key] = value; }
 		public static string GetString(string key) { return Get(key, ""); }
-		public static string GetString(string key, string defaultValue) { return Get(key, defaultValue); }
 		public static void SetString(string key, string value) { prefs[key] = value; }
-		public static bool HasKey(string key) { return prefs.ContainsKey(key); }
-		public static void DeleteKey(string key) { prefs.Remove(key); }
 		public static void DeleteAll() { prefs.Clear(); }
-		public static void Save() { }
 	}
 
 	public sealed class Resources
@@ -196,11 +183,6 @@ namespace UnityEngine
 
 	public struct LayerMask
 	{
-		int m_Mask;
-		public int value { get { return m_Mask; } set { m_Mask = value; } }
-		public static implicit operator int(LayerMask mask) { return mask.m_Mask; }
-		public static implicit operator LayerMask(int intVal) { LayerMask m; m.m_Mask = intVal; return m; }
-
 		// Unity's built-in layers, then the user layers the game names.
 		static readonly string[] layers = {
 			"Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI", null, null,

@@ -17,7 +17,6 @@ namespace UnityEngine
 
 		public WWW(string url)
 		{
-			this.url = url;
 			Uri uri;
 			if (!Uri.TryCreate(url, UriKind.Absolute, out uri)) {
 				m_error = "Malformed URL";
@@ -47,8 +46,6 @@ namespace UnityEngine
 
 		public static WWW LoadFromCacheOrDownload(string url, int version) { return new WWW(url); }
 
-		public string url { get; private set; }
-		public bool isDone { get { return task.IsCompleted; } }
 		public string error { get { WaitDone(); return m_error; } }
 		public byte[] bytes { get { WaitDone(); return m_bytes ?? new byte[0]; } }
 		public string text { get { return Encoding.UTF8.GetString(bytes); } }
