@@ -121,9 +121,9 @@ public class PlayerNameUi : Photon.MonoBehaviour {
 
 	[PunRPC]
 	private void SetKingSprite(bool isOn){
-		// The crown shows only for a player on the opposite zombie side from the local player.
+		// The crown shows only for a player on the same zombie side as the local player.
 		if(isOn){
-			if(TagManager.instans.isZombiePlayer != isZombie){
+			if(TagManager.instans.isZombiePlayer == isZombie){
 				kingSprite.alpha = 1;
 			}else{
 				kingSprite.alpha = 0;

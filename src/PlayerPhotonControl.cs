@@ -463,7 +463,7 @@ public class PlayerPhotonControl : Photon.MonoBehaviour
       DemoRPGMovement.instance.OnCamPlayerTarget();
     }
 
-    ps.curHP -= damage;
+    ps.curHP -= minimum;
 
     if ((float)ps.curHP <= 0)
     {

@@ -221,8 +221,7 @@ public class PlayerStat : MonoBehaviour {
 
 	private float GetStatSkillDamage()
 	{
-		// This uses Stat_Damege as well, at 0.3 per point, against 0.2 per point in GetStatDamage.
-		return 30*((int)Stat_Damege*0.01f);
+		return 30*((int)Stat_SkillDamege*0.01f);
 	}
 
 	public ObscuredFloat GetDefence()

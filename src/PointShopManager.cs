@@ -23,6 +23,7 @@ public class PointShopManager : MonoBehaviour
 	{
 		instance = this;
 		pointLabel.text = "0";
+		slot = ObscuredPrefs.GetInt("Slot");
 		point = ObscuredPrefs.GetLong("Point" + slot);
 		SetPointLabel();
 	}

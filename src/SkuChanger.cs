@@ -20,7 +20,7 @@ public class SkuChanger : MonoBehaviour {
 			label.text = "텂턒턎턂 턙턤턹턛턩 턕턭턯텄턚";
 		}else if(Application.systemLanguage == SystemLanguage.Afrikaans){
 			label.text = "All items";
-		}else if(Application.systemLanguage == SystemLanguage.Afrikaans){
+		}else if(Application.systemLanguage == SystemLanguage.Japanese){
 			label.text = "すべて";
 		}
 

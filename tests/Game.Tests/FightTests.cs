@@ -118,6 +118,7 @@ public class FightTests : TestBase
 	public void RunAttackSkill()
 	{
 		ObscuredPrefs.SetInt("Master20/0", 1);
+		ObscuredPrefs.SetInt("Stat_SkillDamege0", 10);
 		Enter(25);
 		GameObject bear = Front(6), other = Front(7);
 		PlayerSkill sk = me.GetComponent<PlayerSkill>();
@@ -134,15 +135,17 @@ public class FightTests : TestBase
 		Frame();
 		Assert.Equal(stop, me.transform.position);
 		Anim("OnSkillAttack");
-		Sent("OnSkillDam", Id(bear), 21f, Id(me));
+		// 20 + 5% per mastery rank + 0.3 per skill stat point
+		Sent("OnSkillDam", Id(bear), 24f, Id(me));
 		Anim("OnSkillFinish");
 		Assert.Equal((CS.Idle, false, false), (St, sk.skillCollider.activeSelf, A("RunEffectActive")));
 	}
 
-	// Run with no target; back attack turns and back; power attack; first touch.
+	// Run with no target; back attack turns and back; power attack; first touch; defence, minimum 1.
 	[Fact]
 	public void SkillRules()
 	{
+		ObscuredPrefs.SetInt("Stat_Defance0", 100);
 		Enter(25);
 		PlayerSkill sk = me.GetComponent<PlayerSkill>();
 		GameObject btn = GameObject.Find("PowerBtn");
@@ -164,8 +167,11 @@ public class FightTests : TestBase
 		GameObject bear = Front();
 		Hit(120f, bear, "OnSkillDam");
 		Assert.Equal((1f, false), (Hp, tpc.animt.GetBool("Hit")));
+		ps.curHP = 50;
+		Hit(10f, bear, "OnSkillDam");
+		Assert.Equal((43f, true), (Hp, tpc.animt.GetBool("Hit")));
 		Hit(0.5f, bear, "OnSkillDam");
-		Assert.Equal((0.5f, true), (Hp, tpc.animt.GetBool("Hit")));
+		Assert.Equal(42f, Hp);
 	}
 
 	[Fact]
@@ -279,6 +285,15 @@ public class FightTests : TestBase
 		PhotonServer.Instantiate(rival, "FriendPhotonObject_Grass", Vector3.zero, Quaternion.identity);
 		Run(5f);
 		Assert.Equal((rival, true), (Last("SetKing").target, A("SetKing")));
+		// The king's client crowns its name tag; this same-side player sees it.
+		GameObject tag = PhotonServer.Instantiate(rival, "PlayerNameUi", Vector3.zero, Quaternion.identity);
+		PhotonServer.RPC(rival, Id(tag), "Init", "rival", 0, 0, Id(bear));
+		Run(0.2f);
+		UISprite crown = tag.GetComponent<PlayerNameUi>().kingSprite;
+		PhotonServer.RPC(rival, Id(tag), "SetKingSprite", true);
+		Assert.Equal((1f, true), (crown.alpha, crown.gameObject.activeInHierarchy));
+		PhotonServer.RPC(rival, Id(tag), "SetKingSprite", false);
+		Assert.Equal(0f, crown.alpha);
 		var room = PhotonNetwork.room.customProperties;
 		Assert.Equal((0, 1, 1), (room["ZombieCount"], room["GrassCount"], room["MeatCount"]));
 		Run(25.1f);

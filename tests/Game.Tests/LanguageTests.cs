@@ -45,5 +45,10 @@ public class LanguageTests : TestBase
 		panel.OnLife();
 		Assert.Equal("en", fallback.text);
 		Assert.StartsWith("According toLife Group", info.text);
+
+		Environment.SetEnvironmentVariable("UNITY_LANGUAGE", "Japanese");
+		UILabel sku = new GameObject("Sku").AddComponent<UILabel>();
+		sku.gameObject.AddComponent<SkuChanger>().SendMessage("On_1000");
+		Assert.Equal("すべて", sku.text);
 	}
 }

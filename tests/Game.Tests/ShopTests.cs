@@ -36,6 +36,7 @@ public class ShopTests : TestBase
 		shop.instanPos.position = new Vector3(1, 2, 3);
 		shop.gameObject.SetActive(true);
 		EngineLoop.Run(0.6f);
+		Assert.Equal("500", shop.pointLabel.text);
 		Assert.Equal(new Vector3(1, 2, 3), GameObject.Find("Lion_W(Clone)").transform.position);
 		for (int i = 0; i < 7; i++)
 			Assert.Equal("$" + (i + 1), shop.priceLabels[i].text);
