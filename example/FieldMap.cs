@@ -15,6 +15,7 @@ public static class FieldMap
 		public GameManager gameManager;
 		public TagManager tagManager;
 		public DiePanel diePanel;
+		public PlayerInfoManager info;
 		public GameObject loadingObj, hudPanel;
 		public UILabel levelLabel, expLabel, pointLabel, chatLabel, teamChatLabel;
 		public UISprite expSprite, eaterSprite;
@@ -67,8 +68,14 @@ public static class FieldMap
 		roots = new List<GameObject>();
 		Scene s = new Scene();
 		s.hudPanel = Root("HudPanel");
-		foreach (string n in new[] { "MainPanel", "ScoreObject", "ChampionsGauge", "MinimapPopup", "PlayerInfoPopup", "PointshopPopup" })
+		foreach (string n in new[] { "ScoreObject", "ChampionsGauge", "MinimapPopup", "PointshopPopup" })
 			Root(n);
+		s.info = Root("PlayerInfoPopup").AddComponent<PlayerInfoManager>();
+		s.info.gameUiObj = Root("MainPanel");
+		s.info.UiMainObj = Off("Main", s.info.gameObject);
+		s.info.tapObjs = new[] { Obj("Info", s.info.UiMainObj), Obj("Trophy", s.info.UiMainObj), Obj("Master", s.info.UiMainObj) };
+		s.info.pointLabel = Obj("Point", s.info.UiMainObj).AddComponent<UILabel>();
+		s.info.soundButtonSprite = Obj("SoundButton", s.info.UiMainObj).AddComponent<UISprite>();
 		ChatManager chat = Root("ChatManager").AddComponent<ChatManager>();
 		chat.chatLabel = s.chatLabel = Root("ChatLabels").AddComponent<UILabel>();
 		chat.teamChatLabel = s.teamChatLabel = Root("TeamChatLabels").AddComponent<UILabel>();

@@ -268,8 +268,8 @@ public class ThirdPersonController : MonoBehaviour {
 		_characterState = CharacterState.Idle;
 	}
 
-	// Only a player with a free jaw slot can be bitten; the jaw hangs on it with the attack damage
-	// while the biter's own body is hidden.
+	// Only a player with a free jaw slot can be bitten; the jaw hangs on it while the biter's own
+	// body is hidden. It gets a quarter of the attack damage, so its second, fourfold hit is one attack.
 	bool StartBite(GameObject target)
 	{
 		PhotonView pv = ViewOf(target);
@@ -279,7 +279,7 @@ public class ThirdPersonController : MonoBehaviour {
 		_characterState = CharacterState.Biting;
 		photonView.RPC("SkindEnable", PhotonTargets.All, false);
 		jawObj = PhotonNetwork.Instantiate(jawName, pv.transform.position, pv.transform.rotation, 0);
-		jawObj.GetComponent<JawSet>().OnMagnet(weight, pv.gameObject, ps.GetDam(MasterRank(target)), photonView.viewID);
+		jawObj.GetComponent<JawSet>().OnMagnet(weight, pv.gameObject, ps.GetDam(MasterRank(target)) / 4f, photonView.viewID);
 		return true;
 	}
 

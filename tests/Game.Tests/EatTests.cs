@@ -167,6 +167,8 @@ public class EatTests : TestBase
 	[Fact]
 	public void BiteTakesTheFreeJawSlotHitsTwiceAndLetsGo()
 	{
+		// Attack 10 + 0.2 per damage stat point = 20.
+		CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetInt("Stat_Damege0", 50);
 		Enter(25, Biter);
 		int myId = me.GetPhotonView().viewID;
 		GameObject prey = Spawn("Players/Character Controller_Deer_M", 2);
@@ -181,13 +183,13 @@ public class EatTests : TestBase
 		Assert.Same(bc.JawPoint2.transform, jaw.point.transform.parent);
 		Assert.Contains(PhotonServer.Outbox, m => m.method == "SetBite" && m.target == rival);
 		Assert.False(me.GetComponent<PlayerPhotonControl>().smr.enabled);
-		// It follows; two hits, the second four times the first; then it lets go.
+		// It follows; two hits, a quarter attack and one attack, no cheat flagged; then it lets go.
 		Stream(prey, prey.transform.position + new Vector3(5, 0, 0));
 		EngineLoop.Run(1);
 		Assert.True(Vector3.Distance(jaw.transform.position, prey.transform.position) < 4);
 		EngineLoop.Run(15.5f);
 		var hits = PhotonServer.Outbox.FindAll(m => m.method == "OnAttackDam" && m.viewID == preyId);
-		Assert.Equal((10f, 40f, myId), ((float)hits[0].args[0], (float)hits[1].args[0], (int)hits[1].args[1]));
+		Assert.Equal((5f, 20f, myId), ((float)hits[0].args[0], (float)hits[1].args[0], (int)hits[1].args[1]));
 		Assert.Contains(PhotonServer.Outbox, m => m.method == "UnBite" && m.target == rival);
 		Assert.False(jaw);
 		Assert.True(me.GetComponent<PlayerPhotonControl>().smr.enabled);
@@ -195,6 +197,9 @@ public class EatTests : TestBase
 		PhotonServer.RPC(rival, preyId, "SetBiteInfo", 3, 9001, 9002, 9003);
 		Press(true);
 		Assert.Equal(CharacterState.Attacking, me.GetComponent<ThirdPersonController>()._characterState);
+		// No HackOut came back to the biter: its game does not quit.
+		EngineLoop.Run(6);
+		Assert.False(EngineLoop.quit);
 		Assert.Empty(EngineLoop.errors);
 	}
 

@@ -200,6 +200,16 @@ public class FightTests : TestBase
 		Run(8f);
 		Assert.True(s.demo.newPlayerObject.transform == cam.target && marker == null);
 		Assert.False(s.diePanel.obj.activeSelf || grey.enabled);
+
+		// The second death respawns as well.
+		me = s.demo.newPlayerObject;
+		Run(3f);
+		Hit(60f, bear);
+		Hit(60f, bear);
+		Assert.True(grey.enabled);
+		Run(8f);
+		Assert.True(s.demo.newPlayerObject.transform == cam.target && !grey.enabled);
+		Assert.Empty(EngineLoop.errors);
 	}
 
 	// A zombie upgrades first; the sky zone and the die zone kill.

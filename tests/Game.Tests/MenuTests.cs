@@ -30,20 +30,13 @@ public class MenuTests : TestBase
 		return c;
 	}
 
-	// The field map on slot 2 with the info popup's manager; the player joins in the first seconds.
+	// The field map on slot 2; the player joins in the first seconds.
 	GameObject Map(int animalCode)
 	{
 		FieldMap.WriteServerInfo();
 		FieldMap.WriteSlot(2, animalCode, 0, "Me");
 		map = FieldMap.Build();
-		GameObject popup = GameObject.Find("PlayerInfoPopup");
-		info = popup.AddComponent<PlayerInfoManager>();
-		info.UiMainObj = Child("Main", popup);
-		info.UiMainObj.SetActive(false);
-		info.gameUiObj = GameObject.Find("MainPanel");
-		info.tapObjs = new[] { Child("Info", info.UiMainObj), Child("Trophy", info.UiMainObj), Child("Master", info.UiMainObj) };
-		info.pointLabel = W<UILabel>();
-		info.soundButtonSprite = W<UISprite>();
+		info = map.info;
 		EngineLoop.Run(3f);
 		return map.demo.newPlayerObject;
 	}
