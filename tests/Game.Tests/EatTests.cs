@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using UnityEngine;
+using CodeStage.AntiCheat.ObscuredTypes;
 using Xunit;
 
 // Jobs 17 to 20: eating, the bite, team summon and nearby checks, chat.
@@ -168,7 +169,7 @@ public class EatTests : TestBase
 	public void BiteTakesTheFreeJawSlotHitsTwiceAndLetsGo()
 	{
 		// Attack 10 + 0.2 per damage stat point = 20.
-		CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetInt("Stat_Damege0", 50);
+		ObscuredPrefs.SetInt("Stat_Damege0", 50);
 		Enter(25, Biter);
 		int myId = me.GetPhotonView().viewID;
 		GameObject prey = Spawn("Players/Character Controller_Deer_M", 2);
