@@ -134,7 +134,7 @@ public class CinemaCamera : Photon.MonoBehaviour
 							GameObject.Find(callBackObjName).SendMessage(callBackFunctionName,callBackValue,SendMessageOptions.DontRequireReceiver);
 						}						
 					}
-					else
+					else if(!isPhotonMasterCallBack)
 					{
 						if(callBackObjName != string.Empty && callBackFunctionName != string.Empty)
 						{

@@ -39,6 +39,7 @@ public class Drag_GameObject : MonoBehaviour {
 
 		if (Input.GetMouseButton (0) == true) {
 			if (Input.mousePosition.y < hMin || Input.mousePosition.y > hMax || Input.mousePosition.x < wMin || Input.mousePosition.x > wMax) {
+				lastMousePosition = Input.mousePosition;
 				return;
 			}
 

@@ -136,11 +136,15 @@ public class FriendListManager : Photon.MonoBehaviour {
 			isFiStart = false;
 		    // The app version string combines the server name, the stored game version and two
 		    // stored flags. Only clients with an identical string share a server.
-		    PhotonNetwork.ConnectUsingSettings(SceneNames[connectNum]+ver.ToString()+"h"+ObscuredPrefs.GetInt("Heck").ToString()+"i"+ObscuredPrefs.GetInt("IS_IOS_IN").ToString());	
+		    string version = SceneNames[connectNum]+ver.ToString()+"h"+ObscuredPrefs.GetInt("Heck").ToString()+"i"+ObscuredPrefs.GetInt("IS_IOS_IN").ToString();
+		    PhotonNetwork.ConnectUsingSettings(version);	
 			
 			while(true)
 			{
 				yield return new WaitForSeconds(.02f);
+				// A pause disconnects (OnApplicationPause); after it the same server is connected again.
+				if(!isOnLobby && PhotonNetwork.connectionState == ConnectionState.Disconnected)
+					PhotonNetwork.ConnectUsingSettings(version);
 				if(isOnLobby && !isFiStart)
 				{
 					isFiStart = true;
@@ -262,7 +266,7 @@ public class FriendListManager : Photon.MonoBehaviour {
 		
 		string tempFinalString = string.Empty;
 		string tempFinalString2 = string.Empty;
-		// Every entry matching deleteCode is removed, but the count below drops by only one.
+		// Every entry matching deleteCode is removed; the count below is what remains.
 		for(int i = 0; i < tempOriginalCodes.Length; i++)
 		{
 			if(tempOriginalCodes[i] != deleteCode)
@@ -282,7 +286,7 @@ public class FriendListManager : Photon.MonoBehaviour {
 				}
 			}
 		}
-		ObscuredPrefs.SetInt("Friends_Count"+slot, ObscuredPrefs.GetInt("Friends_Count"+slot)-1);
+		ObscuredPrefs.SetInt("Friends_Count"+slot, tempFinalString == string.Empty ? 0 : tempFinalString.Split('/').Length);
 		Debug.Log("Final : " + tempFinalString);
 		ObscuredPrefs.SetString("Friends_Code"+slot,tempFinalString);
 		ObscuredPrefs.SetString("Friends_Name"+slot,tempFinalString2);

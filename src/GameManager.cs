@@ -219,6 +219,7 @@ IEnumerator KingCheck() {
 					if(king) {
 						 // On equal counts, the earlier player stays king.
 						 if(king.GetComponent<PlayerStat>().killCount < pObj[i].GetComponent<PlayerStat>().killCount) {
+							king.GetPhotonView().RPC("SetKing", king.GetPhotonView().owner, false);
 							king = pObj[i];
 						}else {
 							PhotonView pv = pObj[i].GetComponent<PhotonView>();

@@ -112,7 +112,8 @@ public class JawSet : Photon.MonoBehaviour
             // Only the owner frees the target's bite slot, so UnBite is sent once rather than once
             // per client.
             targetObj.GetPhotonView().RPC("UnBite", targetObj.GetPhotonView().owner, weight, photonView.viewID);
-            DemoRPGMovement.instance.camObj.SendMessage("Set_Camera_Target", DemoRPGMovement.instance.newPlayerObject.transform);
+            if (DemoRPGMovement.instance.newPlayerObject)
+                DemoRPGMovement.instance.camObj.SendMessage("Set_Camera_Target", DemoRPGMovement.instance.newPlayerObject.transform);
             PhotonNetwork.Destroy(photonView);
         }
     }

@@ -78,9 +78,8 @@ void Start () {
 				foreach (XmlNode childnode in childnodes)
 				{
 					if(childnode.Name == "SERVER_VERSION_ANDROID") {
-						// Convert.ToSingle uses the current culture, so the decimal separator in
-						// the file must suit the device locale.
-						float temp = System.Convert.ToSingle(childnode.InnerText);
+						// The file's decimal separator is a dot, whatever the device locale.
+						float temp = System.Convert.ToSingle(childnode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
 						Debug.Log("SERVER_VERSION_ANDROID: " + temp);
 						// The update popup appears only when the server version is strictly
 						// greater than the built-in one.
@@ -90,7 +89,7 @@ void Start () {
 
 					}
 					else if(childnode.Name == "SERVER_VERSION_IOS") {
-						float temp = System.Convert.ToSingle(childnode.InnerText);
+						float temp = System.Convert.ToSingle(childnode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
 						Debug.Log("SERVER_VERSION_IOS: " + temp);
 						if(Application.platform == RuntimePlatform.IPhonePlayer && temp > SERVER_VERSION_IOS){
 							Popup_Update();

@@ -36,8 +36,8 @@ public class MyMaster : MonoBehaviour {
             item.Init();
         }
         SetTotalTrophy();
-        GetComponentInChildren<UIScrollView>().ResetPosition();
         GetComponentInChildren<UIGrid>().Reposition();
+        GetComponentInChildren<UIScrollView>().ResetPosition();
     }
 
 

@@ -14,7 +14,7 @@ AudioListener al;
 bool isSoundOn = true;
 void Start() {
 	al= Camera.main.GetComponent<AudioListener>();
-	isSoundOn = ObscuredPrefs.GetBool("isSoundOn");
+	isSoundOn = ObscuredPrefs.GetBool("isSoundOn", true);
 	// Inverted here because SoundOnOff flips it back, so the saved state is applied and saved
 	// again.
 	isSoundOn = !isSoundOn;

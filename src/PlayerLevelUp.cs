@@ -24,6 +24,7 @@ public class PlayerLevelUp : MonoBehaviour {
 		levelLabel.SendMessage ("ResetToBeginning", SendMessageOptions.DontRequireReceiver);
 		levelLabel.SendMessage ("Play", SendMessageOptions.DontRequireReceiver);
 
+		StopAllCoroutines ();
 		StartCoroutine (LevelUp ());
 	}
 

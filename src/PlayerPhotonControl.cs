@@ -767,8 +767,11 @@ public class PlayerPhotonControl : Photon.MonoBehaviour
   }
 
   [PunRPC]
-  public void SetStat_InSave(int damage, int defance, int speed, int maxHp, int skilldam, int honor)
+  public void SetStat_InSave(int damage, int defance, int speed, int maxHp, int skilldam, int honor, PhotonMessageInfo info)
   {
+    // Only the master client may overwrite the saved stats.
+    if (info.sender != PhotonNetwork.masterClient)
+      return;
     int slot = GameManager.instans.slot;
     ObscuredPrefs.SetInt("Stat_Damege"+slot, damage);
     ObscuredPrefs.SetInt("Stat_SkillDamege" + slot, skilldam);

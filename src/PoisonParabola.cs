@@ -9,8 +9,8 @@ public class PoisonParabola : MonoBehaviour {
 
 	void Start () {
 		rg = GetComponent<Rigidbody> ();
-		// One-frame force of 5 forward and 4 up; gravity then curves the path.
-		rg.AddForce (transform.forward * 5 +  Vector3.up * 4);
+		// One impulse of 5 forward and 4 up; gravity then curves the path.
+		rg.AddForce (transform.forward * 5 +  Vector3.up * 4, ForceMode.Impulse);
 
 	}
 

@@ -107,8 +107,9 @@ public class Ragdoll_Network : Photon.MonoBehaviour{
 			stream.SendNext((int)eo.expPoint);
 			stream.SendNext(isNoMoveRag);
 
-			// A destroyed dragger compares equal to null, so the drag is cleared for everyone.
-			if(isDragged && tempTargetObj == null){
+			// A destroyed dragger compares equal to null, so the drag is cleared for everyone; an
+			// altar ragdoll has no dragger and keeps its state.
+			if(isDragged && tempTargetObj == null && !isNoMoveRag){
 				isDragged = false;
 				photonView.RPC("ResetRagdoll", PhotonTargets.All);
 			}

@@ -49,7 +49,7 @@ public class TargetDirection : MonoBehaviour {
 			}
 		}
 
-		if(targetTr == null){
+		if(targetTr == null && GameObject.FindGameObjectWithTag("MO")){
 			targetTr = GameObject.FindGameObjectWithTag("MO").GetComponent<Transform>();
 		}
 

@@ -1,5 +1,5 @@
 // Stand-in for Anti-Cheat Toolkit 1.x's ObscuredPrefs: plain PlayerPrefs underneath (a long as its decimal
-// text, a bool as 0/1); a missing key gives 0, "" or false.
+// text, a bool as 0/1); a missing key gives 0, "", false or the default asked for.
 using UnityEngine;
 
 namespace CodeStage.AntiCheat.ObscuredTypes
@@ -13,6 +13,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		public static string GetString(string key) { return PlayerPrefs.GetString(key); }
 		public static void SetString(string key, string value) { PlayerPrefs.SetString(key, value); }
 		public static bool GetBool(string key) { return PlayerPrefs.GetInt(key) != 0; }
+		public static bool GetBool(string key, bool defaultValue) { return PlayerPrefs.GetInt(key, defaultValue ? 1 : 0) != 0; }
 		public static void SetBool(string key, bool value) { PlayerPrefs.SetInt(key, value ? 1 : 0); }
 
 		public static long GetLong(string key)

@@ -146,7 +146,7 @@ public static class PhotonServer
 		if (view == null)
 			Debug.LogError("PUN: Received RPC \"" + method + "\" for viewID " + viewID + " but this PhotonView does not exist!");
 		else
-			Execute(view, method, args);
+			Execute(view, method, args, sender);
 	}
 
 	// A serialized stream from a remote player: OnPhotonSerializeView for reading these values.
@@ -351,11 +351,11 @@ public static class PhotonServer
 		if (others)
 			Outbox.Add(new Sent { viewID = view.viewID, method = method, target = target, args = args });
 		if (here)
-			Execute(view, method, args);
+			Execute(view, method, args, PhotonNetwork.player);
 	}
 
 	// runs the [PunRPC] method of that name whose parameters fit, on each component of the view's object
-	static void Execute(PhotonView view, string method, object[] args)
+	static void Execute(PhotonView view, string method, object[] args, PhotonPlayer sender)
 	{
 		if (args == null)
 			args = new object[0];
@@ -372,7 +372,7 @@ public static class PhotonServer
 				{
 					call = new object[ps.Length];
 					args.CopyTo(call, 0);
-					call[args.Length] = new PhotonMessageInfo();
+					call[args.Length] = new PhotonMessageInfo { sender = sender };
 				}
 				if (!Fits(ps, call))
 					continue;

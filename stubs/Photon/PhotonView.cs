@@ -76,6 +76,7 @@ public static class Extensions
 
 public struct PhotonMessageInfo
 {
+	public PhotonPlayer sender;
 }
 
 public class PhotonStream

@@ -116,6 +116,7 @@ namespace UnityEngine
 	}
 
 	public enum CollisionFlags { None = 0, CollidedBelow = 4 }
+	public enum ForceMode { Force = 0, Impulse = 1 }
 
 	// Moves the transform by the motion; the one thing it meets is a flat ground at y = 0, which stops
 	// a move that is not upward there (CollidedBelow), so a controller with gravity stands on it.
@@ -146,7 +147,7 @@ namespace UnityEngine
 		public bool useGravity = true;
 		public Vector3 velocity;
 
-		public void AddForce(Vector3 force) { velocity += force / mass * Time.fixedDeltaTime; }
+		public void AddForce(Vector3 force, ForceMode mode) { velocity += mode == ForceMode.Impulse ? force / mass : force / mass * Time.fixedDeltaTime; }
 	}
 
 	public class Joint : Component

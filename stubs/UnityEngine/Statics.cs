@@ -139,6 +139,7 @@ namespace UnityEngine
 		}
 
 		public static int GetInt(string key) { return Get(key, 0); }
+		public static int GetInt(string key, int defaultValue) { return Get(key, defaultValue); }
 		public static void SetInt(string key, int value) { prefs[key] = value; }
 		public static float GetFloat(string key) { return Get(key, 0f); }
 		public static void SetFloat(string key, float value) { prefs[key] = value; }

@@ -317,7 +317,10 @@ public class FightTests : TestBase
 		RoomVisibleManager.instance.isHeck = true;
 		Frame();
 		Assert.Equal((0, 1), (P("Heck"), P("ManagerSetHeck")));
+		// Saved stats are set by the master (this client) only.
 		In("SetStat_InSave", 1, 2, 3, 4, 5, 6);
+		Assert.Equal((0, 0, 0), (P("Stat_Damege0"), P("Stat_SkillDamege0"), P("Honor0")));
+		me.GetPhotonView().RPC("SetStat_InSave", PhotonNetwork.player, 1, 2, 3, 4, 5, 6);
 		Assert.Equal((1, 5, 6), (P("Stat_Damege0"), P("Stat_SkillDamege0"), P("Honor0")));
 		GameObject images = ps.NameUiObj.transform.Find("Images").gameObject;
 		In("SkindEnable", false);
@@ -328,6 +331,14 @@ public class FightTests : TestBase
 		Assert.Equal((true, 0), (EngineLoop.quit, P("Heck")));
 		PhotonServer.RPC(rival, Id(s.demo.friendObject), "OnHack");
 		Assert.Equal(1, P("Heck"));
+
+		// A leader later in the list: the king it replaces is told so.
+		int sent = PhotonServer.Outbox.Count;
+		GameObject wolf = Remote("Wolf", new Vector3(0, 0, -60), 5);
+		Run(5f);
+		var kings = PhotonServer.Outbox.Skip(sent).Where(m => m.method == "SetKing").ToList();
+		Assert.Contains(kings, m => m.viewID == Id(bear) && !(bool)m.args[0]);
+		Assert.Equal((Id(wolf), (object)true), (kings.Last().viewID, kings.Last().args[0]));
 		Assert.Empty(EngineLoop.errors);
 	}
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Net;
 using System.Text;
@@ -110,8 +111,9 @@ public class FlowTests : TestBase
 	[Fact]
 	public void ServerValuesStoredThenTutorial()
 	{
-		// Equal version is not newer.
-		Serve(X("SERVER_VERSION_ANDROID", 1) + X("HACK_NOMAL_DAMAGE", 120) + X("HACK_MAX_LEVEL", 80) + X("IS_IOS_IN", 1) + X("IS_ZOMBIE_OPEN", 1));
+		// Equal version is not newer, on a device whose decimal separator is a comma too.
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		Serve(X("SERVER_VERSION_ANDROID", "1.0") + X("HACK_NOMAL_DAMAGE", 120) + X("HACK_MAX_LEVEL", 80) + X("IS_IOS_IN", 1) + X("IS_ZOMBIE_OPEN", 1));
 		Load_Server_Info info = Info();
 		EngineLoop.Run(2.9f);
 		Assert.Equal(0, Loads);
@@ -123,6 +125,7 @@ public class FlowTests : TestBase
 		Assert.Equal(1f, ObscuredPrefs.GetFloat("GameVersion_"));
 		EngineLoop.Run(0.2f);
 		Assert.Equal("TutorialScene", Last);
+		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 
 		Serve(null);
 		Info();

@@ -74,6 +74,12 @@ public class FriendTests : TestBase
 		Assert.Equal("Desert", items[1].stateLabel.text);
 		Assert.True(items[1].goButton.activeSelf);
 
+		// Paused while connecting to the last server: after the pause it connects again.
+		while (PhotonNetwork.connectionState != ConnectionState.Connecting)
+			EngineLoop.Frame();
+		m.SendMessage("OnApplicationPause", true);
+		EngineLoop.Frame();
+		m.SendMessage("OnApplicationPause", false);
 		EngineLoop.Run(9f);
 		Assert.Equal(1f, m.loadingSprite.fillAmount);
 		Assert.Equal("3", m.countLabel.text);

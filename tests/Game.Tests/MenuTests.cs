@@ -49,7 +49,7 @@ public class MenuTests : TestBase
 	[Fact]
 	public void InfoPopupOpensOnTabsAndCloses()
 	{
-		ObscuredPrefs.SetBool("isSoundOn", true);
+		// First launch: no sound setting saved, the sound is on.
 		Map(25);
 		GameManager gm = map.gameManager;
 		GameObject friends = FriendListPopup.instans.popupObj, game = info.gameUiObj;
@@ -228,10 +228,13 @@ public class MenuTests : TestBase
 		cam.rotation = Quaternion.Euler(0, 90, 0);
 		PlayerFindArrow arrow = Make<PlayerFindArrow>(f => f.arrowObj = Child("Arrow", f.gameObject), player);
 		PlayerFindManager fm = W<PlayerFindManager>();
+		// No boss yet: the direction waits for one.
+		TargetDirection td = W<TargetDirection>();
+		EngineLoop.Frame();
+		Assert.Empty(EngineLoop.errors);
 		GameObject mo = new GameObject("Boss");
 		mo.tag = "MO";
 		mo.transform.position = new Vector3(5, 0, 8.660254f);
-		TargetDirection td = W<TargetDirection>();
 		LookAtMainCam look = W<LookAtMainCam>();
 		look.transform.position = new Vector3(0, 0, 5);
 		Texture2D bar = new Texture2D(4, 4);

@@ -116,6 +116,14 @@ public class ModeTests : TestBase
 		P.SetInt("MapIndex0", 3);
 		me = Map(99, "Map_ZombieBattle", sc => Special(sc, true), true).demo.newPlayerObject;
 		Assert.Equal(110f, me.transform.position.z);
+		// Not the master: a cinema's master-only callback is not run here.
+		GameObject cine = Obj("Cine");
+		var cc = Obj("Cam", cine.transform, true).AddComponent<Camera>().gameObject.AddComponent<CinemaCamera>();
+		(cc.sunrise, cc.sunset, cc.destroyObject, cc.isPlayOnAwake, cc.isPhotonMasterCallBack, cc.destroyTimer) = (At(0), At(1), cine, true, true, 0);
+		(cc.callBackObjName, cc.callBackFunctionName, cc.callBackValue) = ("ChatManager", "OnSystemChat", "Boss");
+		cine.SetActive(true);
+		EngineLoop.Run(0.1f);
+		Assert.True(cine == null && !GameObject.Find("ChatManager").GetComponent<ChatManager>().chatLabel.text.Contains("Boss"));
 		PhotonServer.Serialize(rival, 2, 2, 8);
 		Assert.Equal(("[ff0000]8", "2"), (sm.scoreLabel_L.text, sm.scoreLabel_R.text));
 		Rpc(2, "WinTeam", false);
@@ -281,7 +289,7 @@ public class ModeTests : TestBase
 		az.SendMessage("OnTriggerStay", next.GetComponent<Collider>());
 		Assert.Equal(("UnRagdoll", "Ragdoll", 17, true), (mine.tag, next.tag, mine.layer, mm.gameObject.activeSelf));
 		EngineLoop.Run(5.1f);
-		Assert.Equal("CatchPoint", mm.hj.connectedBody.name);
+		Assert.Equal(("CatchPoint", "UnRagdoll"), (mm.hj.connectedBody.name, mine.tag));
 		EngineLoop.Run(5f);
 		Assert.True(mine == null && next != null && !mm.gameObject.activeSelf && mm.transform.position == new Vector3(30, 10, 0));
 		Assert.Equal((100L, 1), (P.GetLong("Point0"), P.GetInt("AltarCount0")));

@@ -87,14 +87,14 @@ public class PartsTests : TestBase
 		Assert.Equal(-70, joint.lowTwistLimit.limit);
 		Assert.Equal(70, joint.swing2Limit.limit);
 
-		// PoisonParabola: one push of 5 forward and 4 up.
+		// PoisonParabola: one impulse of 5 forward and 4 up (mass 1).
 		GameObject poison = Off("Poison");
 		poison.transform.rotation = Quaternion.Euler(0, 90, 0);
 		Rigidbody pb = poison.AddComponent<Rigidbody>();
 		poison.AddComponent<PoisonParabola>();
 		poison.SetActive(true);
 		EngineLoop.Frame();
-		Assert.True(Vector3.Distance(new Vector3(5, 4, 0) * Time.fixedDeltaTime, pb.velocity) < 1e-4f);
+		Assert.True(Vector3.Distance(new Vector3(5, 4, 0), pb.velocity) < 1e-4f);
 
 		// CapsuleColliderMoveSize: start size in Awake, target size after `timer`.
 		EngineLoop.step = 0.01f;
