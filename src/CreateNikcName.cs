@@ -14,25 +14,25 @@ public class CreateNikcName : MonoBehaviour {
 
 		// Length is checked before spaces and slashes are stripped, so the saved name can be
 		// shorter than 3.
-		string s1 = name.Replace (" ", string.Empty);
-		string s2 = s1.Replace ("/", string.Empty);
+		string noSpaceName = name.Replace (" ", string.Empty);
+		string trimmedName = noSpaceName.Replace ("/", string.Empty);
 		// Uses the lobby manager when present; if that throws, the create-scene manager handles
 		// the name.
 		try{
-			Debug.Log("ttt : " + s2);
+			Debug.Log("ttt : " + trimmedName);
 			if (name == string.Empty) {
 				ZombieLobbyManager.instance.OnFaildName ();
 			} else {
-				ZombieLobbyManager.instance.OnSetPlayerName (s2);
+				ZombieLobbyManager.instance.OnSetPlayerName (trimmedName);
 				onoffObjs [1].SetActive (true);
 				onoffObjs [0].SetActive (false);
 			}
 		}catch{
-			Debug.Log("ccc : " + s2);
+			Debug.Log("ccc : " + trimmedName);
 			if (name == string.Empty) {
 				CreateManager.instance.OnFaildName ();
 			} else {
-				CreateManager.instance.OnSetPlayerName (s2);
+				CreateManager.instance.OnSetPlayerName (trimmedName);
 			}
 		}
 	}

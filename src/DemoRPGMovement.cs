@@ -211,17 +211,17 @@ public class DemoRPGMovement : MonoBehaviour {
 		
 		if(babyCode < 100) return;
 		
-		string tempString3 = ObscuredPrefs.GetString("babyEatTime"+GameManager.instans.slot);
+		string eatTime = ObscuredPrefs.GetString("babyEatTime"+GameManager.instans.slot);
 		
         // An empty feeding time skips the starvation check entirely.
-        if (tempString3 != String.Empty)
+        if (eatTime != String.Empty)
 		{   
-		    lastTime = tempString3;
+		    lastTime = eatTime;
 		    lastDateTime = DateTime.Parse(lastTime);
 			// Ticks count 10,000,000 per second, so this value is elapsed seconds. For example,
 			// 90,000 s is at least 86,400 s (24 h), so the pet is marked dead and not spawned.
-			double TimeSpan_____ = (float)(System.DateTime.Now.Ticks - lastDateTime.Ticks) / 10000000f;
-			if(TimeSpan_____ >= 86400)
+			double passedTime = (System.DateTime.Now.Ticks - lastDateTime.Ticks) / 10000000f;
+			if(passedTime >= 86400)
 			{
 				ObscuredPrefs.SetBool("babyDie"+GameManager.instans.slot, true);
 				return;

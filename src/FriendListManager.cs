@@ -225,10 +225,10 @@ public class FriendListManager : Photon.MonoBehaviour {
 	
 	public string[] FetchFriendsFromCommunityName()
 	{
-		string[] tempCodeArray;
+		string[] tempNameArray;
 		
-		tempCodeArray = ObscuredPrefs.GetString("Friends_Name"+slot).Split('/');
-		return tempCodeArray;
+		tempNameArray = ObscuredPrefs.GetString("Friends_Name"+slot).Split('/');
+		return tempNameArray;
     }
 	
     public void OnUpdatedFriendList()
@@ -262,34 +262,33 @@ public class FriendListManager : Photon.MonoBehaviour {
 	{
 		string[] tempOriginalCodes = ObscuredPrefs.GetString("Friends_Code"+slot).Split('/');
 		string[] tempOriginalNames = ObscuredPrefs.GetString("Friends_Name"+slot).Split('/');
-		int idx = 0;
 		
-		string tempFinalString = string.Empty;
-		string tempFinalString2 = string.Empty;
+		string tempFinalCodes = string.Empty;
+		string tempFinalNames = string.Empty;
 		// Every entry matching deleteCode is removed; the count below is what remains.
 		for(int i = 0; i < tempOriginalCodes.Length; i++)
 		{
 			if(tempOriginalCodes[i] != deleteCode)
 			{
-				if(tempFinalString != string.Empty)
+				if(tempFinalCodes != string.Empty)
 				{
-					tempFinalString += "/" + tempOriginalCodes[i];
-					tempFinalString2 += "/" + tempOriginalNames[i];
+					tempFinalCodes += "/" + tempOriginalCodes[i];
+					tempFinalNames += "/" + tempOriginalNames[i];
 				}
 				else
 				{
 					if(deleteCode != string.Empty)
 					{
-					    tempFinalString =  tempOriginalCodes[i];
-						tempFinalString2 = tempOriginalNames[i];
+					    tempFinalCodes =  tempOriginalCodes[i];
+						tempFinalNames = tempOriginalNames[i];
 					}
 				}
 			}
 		}
-		ObscuredPrefs.SetInt("Friends_Count"+slot, tempFinalString == string.Empty ? 0 : tempFinalString.Split('/').Length);
-		Debug.Log("Final : " + tempFinalString);
-		ObscuredPrefs.SetString("Friends_Code"+slot,tempFinalString);
-		ObscuredPrefs.SetString("Friends_Name"+slot,tempFinalString2);
+		ObscuredPrefs.SetInt("Friends_Count"+slot, tempFinalCodes == string.Empty ? 0 : tempFinalCodes.Split('/').Length);
+		Debug.Log("Final : " + tempFinalCodes);
+		ObscuredPrefs.SetString("Friends_Code"+slot,tempFinalCodes);
+		ObscuredPrefs.SetString("Friends_Name"+slot,tempFinalNames);
 		
 	}
 	

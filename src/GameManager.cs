@@ -98,16 +98,16 @@ void Start() {
 	StartCoroutine(KingCheck());
 	StartCoroutine(TribeCheck());
 	StartCoroutine(HackHpCheck());
-	int a = ObscuredPrefs.GetInt("AnimalCode"+slot);
+	int animalCode = ObscuredPrefs.GetInt("AnimalCode"+slot);
 	UISprite us = GameObject.Find("PlayerEaterSprite").GetComponent<UISprite>();
 		
 		// Animal codes map to eater sprites by range: up to 9, 10 to 11, 12 to 30, and anything
 		// above 30.
-		if(a <= 9) {
+		if(animalCode <= 9) {
 			us.spriteName = "Eater_1";
-		}else if(a<=11) {
+		}else if(animalCode<=11) {
 			us.spriteName = "Eater_2";
-		}else if(a<=30) {
+		}else if(animalCode<=30) {
 			us.spriteName = "Eater_0";
 		}else {
 			us.spriteName = "Eater_3";

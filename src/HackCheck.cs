@@ -61,13 +61,11 @@ public class HackCheck : MonoBehaviour
 			catch(Exception ex)
 			{Debug.Log("StartLoadXML Error: " + ex);}
 			
-			XmlNodeList gretting = xmlDoc.GetElementsByTagName("FORCE_ONLINE");
+			XmlNodeList nodes = xmlDoc.GetElementsByTagName("FORCE_ONLINE");
 		
-			int count = 0;
-		    
-			foreach (XmlNode nodes in gretting)
+			foreach (XmlNode node in nodes)
 			{
-		        XmlNodeList nodeValues = nodes.ChildNodes;
+		        XmlNodeList nodeValues = node.ChildNodes;
 		
 		        foreach (XmlNode inner in nodeValues)
 				{
@@ -78,18 +76,18 @@ public class HackCheck : MonoBehaviour
 						#region
 						
 						int myslots = ObscuredPrefs.GetInt("Slot");
-						int myWidth = ObscuredPrefs.GetInt("Stat_Damege" + myslots);
-						int mySkillWidth = ObscuredPrefs.GetInt("Stat_SkillDamege" + myslots);
+						int myDamage = ObscuredPrefs.GetInt("Stat_Damege" + myslots);
+						int mySkillDamage = ObscuredPrefs.GetInt("Stat_SkillDamege" + myslots);
 						int myDefense = ObscuredPrefs.GetInt("Stat_Defance" + myslots);
 						int mySpeed = ObscuredPrefs.GetInt("Stat_Speed" + myslots);
 						int myHp = ObscuredPrefs.GetInt("Stat_Hp" + myslots);
 						
 						long tempPoint = 0;
-						tempPoint += statFormula.GetHackCheck(myWidth,0);
+						tempPoint += statFormula.GetHackCheck(myDamage,0);
 						tempPoint += statFormula.GetHackCheck(myDefense,1);
 						tempPoint += statFormula.GetHackCheck(mySpeed,2);
 						tempPoint += statFormula.GetHackCheck(myHp,3);
-						tempPoint += statFormula.GetHackCheck(mySkillWidth,4);
+						tempPoint += statFormula.GetHackCheck(mySkillDamage,4);
 						
 						if(severPoint < tempPoint)
 						{

@@ -16,80 +16,80 @@ public class LobbyAnimalSpwan : MonoBehaviour {
        // quad is hidden.
        if(ObscuredPrefs.GetInt("PlayerLevel" + slot) > 0) {
             // Crocodile is the default, so any code not handled below shows a crocodile.
-            string charterPath = "LobbyAnimal/Crocodile";
+            string characterPath = "LobbyAnimal/Crocodile";
             // This local hides the public animalCode field, so the Inspector value is never used
             // here.
             ObscuredInt animalCode = ObscuredPrefs.GetInt ("AnimalCode" + slot);
             if (animalCode < 20) {
                 if (animalCode == 0) {
-                    charterPath = "LobbyAnimal/Rhino";
+                    characterPath = "LobbyAnimal/Rhino";
                 } else if (animalCode == 1) {
                      if (ObscuredPrefs.GetInt ("PlayerSex" + slot) == 0) {
-                         charterPath = "LobbyAnimal/Moose_M";
+                         characterPath = "LobbyAnimal/Moose_M";
                      }
                      else {
-                        charterPath = "LobbyAnimal/Moose_W";
+                        characterPath = "LobbyAnimal/Moose_W";
                      }
                 } else if (animalCode == 2) {
-                    charterPath = "LobbyAnimal/Gorilla";
+                    characterPath = "LobbyAnimal/Gorilla";
                 } else if (animalCode == 3) {
-                    charterPath = "LobbyAnimal/Elephant";
+                    characterPath = "LobbyAnimal/Elephant";
                 } else if (animalCode == 4) {
-                    charterPath = "LobbyAnimal/Buffalo";
+                    characterPath = "LobbyAnimal/Buffalo";
                 } else if (animalCode == 5) {
-                    charterPath = "LobbyAnimal/Giraffe";
+                    characterPath = "LobbyAnimal/Giraffe";
                 } else if (animalCode == 6) {
-                    charterPath = "LobbyAnimal/Camel";
+                    characterPath = "LobbyAnimal/Camel";
                 } else if (animalCode == 7) {
                      if (ObscuredPrefs.GetInt ("PlayerSex" + slot) == 0) {
-                         charterPath = "LobbyAnimal/Deer_M";
+                         characterPath = "LobbyAnimal/Deer_M";
                      }
                      else {
-                        charterPath = "LobbyAnimal/Deer_W";
+                        characterPath = "LobbyAnimal/Deer_W";
                      }
                 } else if (animalCode == 8) {
-                    charterPath = "LobbyAnimal/Zebra";
+                    characterPath = "LobbyAnimal/Zebra";
                 } else if (animalCode == 9) {
-                    charterPath = "LobbyAnimal/Gazelle";
+                    characterPath = "LobbyAnimal/Gazelle";
                 } else if (animalCode == 10) {
                     if (ObscuredPrefs.GetInt ("PlayerSex" + slot) == 0) {
-                        charterPath = "LobbyAnimal/Boar_M";                        
+                        characterPath = "LobbyAnimal/Boar_M";                        
                     }
                     else {
-                        charterPath = "LobbyAnimal/Boar_W";
+                        characterPath = "LobbyAnimal/Boar_W";
                     }               
                 } else if (animalCode == 11) {
-                    charterPath = "LobbyAnimal/Hippo";
+                    characterPath = "LobbyAnimal/Hippo";
                 }
             } else {
                 if (animalCode == 20) {
-                    charterPath = "LobbyAnimal/Bear";
+                    characterPath = "LobbyAnimal/Bear";
                 } else if (animalCode == 21) {
                     if (ObscuredPrefs.GetInt ("PlayerSex" + slot) == 0) {
-                        charterPath = "LobbyAnimal/Lion_M";                    
+                        characterPath = "LobbyAnimal/Lion_M";                    
                     }
                     else {
-                        charterPath = "LobbyAnimal/Lion_W";
+                        characterPath = "LobbyAnimal/Lion_W";
                     }
                 } else if (animalCode == 22) {
-                    charterPath = "LobbyAnimal/Cheetah";
+                    characterPath = "LobbyAnimal/Cheetah";
                 } else if (animalCode == 23) {
-                    charterPath = "LobbyAnimal/Tiger";
+                    characterPath = "LobbyAnimal/Tiger";
                 } else if (animalCode == 24) {
-                    charterPath = "LobbyAnimal/Fox";
+                    characterPath = "LobbyAnimal/Fox";
                 } else if (animalCode == 25) {
-                    charterPath = "LobbyAnimal/Wolf";
+                    characterPath = "LobbyAnimal/Wolf";
                 } else if (animalCode == 26) {
-                    charterPath = "LobbyAnimal/Hyena";
+                    characterPath = "LobbyAnimal/Hyena";
                 } else if (animalCode == 27) {
-                    charterPath = "LobbyAnimal/Crocodile";
+                    characterPath = "LobbyAnimal/Crocodile";
                 } else if (animalCode == 99) {                   
-                    charterPath = "LobbyAnimal/aa";                    
+                    characterPath = "LobbyAnimal/aa";                    
                 }
             }
             // The path must exist under a Resources folder; if the load returns null, Instantiate
             // throws.
-            tempAnimalObj = (GameObject) Instantiate (Resources.Load (charterPath), this.transform.position, Quaternion.identity);
+            tempAnimalObj = (GameObject) Instantiate (Resources.Load (characterPath), this.transform.position, Quaternion.identity);
             // Parenting after spawning at this transform's position, then clearing the local
             // rotation, lines the model up with the spawner.
             tempAnimalObj.transform.parent = this.transform;

@@ -66,12 +66,12 @@ public class Ragdoll_Network : Photon.MonoBehaviour{
 		softJointLimit.limit = 70;
 		sjLimit.limit = -70;
 		
-		foreach (CharacterJoint limit in GetComponentsInChildren<CharacterJoint>()) {
-			limit.enableProjection = true;
-			limit.lowTwistLimit = sjLimit;
-			limit.highTwistLimit = softJointLimit;
-			limit.swing1Limit = softJointLimit;
-			limit.swing2Limit = softJointLimit;
+		foreach (CharacterJoint joint in GetComponentsInChildren<CharacterJoint>()) {
+			joint.enableProjection = true;
+			joint.lowTwistLimit = sjLimit;
+			joint.highTwistLimit = softJointLimit;
+			joint.swing1Limit = softJointLimit;
+			joint.swing2Limit = softJointLimit;
 		}
 
 		// Overwrites any inspector value; weight 5 gives ragPoint 10.

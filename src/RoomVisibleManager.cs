@@ -92,9 +92,9 @@ public class RoomVisibleManager : Photon.MonoBehaviour
 		if((timer/3600.0f) >= monIndex)
 		{
 			monIndex += 1;
-			GameObject[] coinBoxs = GameObject.FindGameObjectsWithTag("Monster");
+			GameObject[] monsters = GameObject.FindGameObjectsWithTag("Monster");
 			
-			if(coinBoxs.Length >= 1)
+			if(monsters.Length >= 1)
 			{
 				return;	
 			}

@@ -15,8 +15,8 @@ public class StatueObj : MonoBehaviour {
 	[PunRPC]
 	void OnAttackDam(float damage,int viewId){
 		// One random offset moves the effect along a diagonal, up to 3.5 units each way.
-		float ranMe = Random.Range(-3.5f,3.5f);
-		Instantiate(Resources.Load("Effect/Earth_Obstacle_Su"),transform.position+Vector3.forward*ranMe+Vector3.left*ranMe+Vector3.up*1.5f,Quaternion.identity);
+		float ranRange = Random.Range(-3.5f,3.5f);
+		Instantiate(Resources.Load("Effect/Earth_Obstacle_Su"),transform.position+Vector3.forward*ranRange+Vector3.left*ranRange+Vector3.up*1.5f,Quaternion.identity);
 
 		if(PhotonNetwork.isMasterClient == false){
 			return;
@@ -34,8 +34,8 @@ public class StatueObj : MonoBehaviour {
 	}
 	[PunRPC]
 	void OnSkillDam(float damage,int viewId){
-		float ranMe = Random.Range(-3.5f,3.5f);
-		Instantiate(Resources.Load("Effect/Earth_Obstacle_Su"),transform.position+Vector3.forward*ranMe+Vector3.left*ranMe+Vector3.up*1.5f,Quaternion.identity);
+		float ranRange = Random.Range(-3.5f,3.5f);
+		Instantiate(Resources.Load("Effect/Earth_Obstacle_Su"),transform.position+Vector3.forward*ranRange+Vector3.left*ranRange+Vector3.up*1.5f,Quaternion.identity);
 
 		if(PhotonNetwork.isMasterClient == false){
 			return;

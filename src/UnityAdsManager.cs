@@ -50,14 +50,14 @@ public class UnityAdsManager : MonoBehaviour
                     lastTime = SaveLastTime;
                     lastDateTime = DateTime.Parse(lastTime);
 
-                    double tempDouble = (DateTime.Now.Ticks - lastDateTime.Ticks) / 10000000.0f;
+                    double passedTime = (DateTime.Now.Ticks - lastDateTime.Ticks) / 10000000.0f;
 
-                    if (tempDouble >= 259200)
+                    if (passedTime >= 259200)
                     {
                         Advertisement.Show();
                     }
 
-                    Debug.Log(tempDouble);
+                    Debug.Log(passedTime);
                 }
                 isOn = true;
             }
