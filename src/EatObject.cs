@@ -16,7 +16,7 @@ public class EatObject : MonoBehaviour
 	void Awake()
 	{
 		expPoint = maxExpPoint;	
-		getPoint = (int)((int)maxExpPoint * (1f / (float)eatCount));
+		getPoint = (int)((int)maxExpPoint * (1f / eatCount));
 		try
 		{
 			pv = GetComponent<PhotonView>();

@@ -64,7 +64,7 @@ public class JawSet : Photon.MonoBehaviour
             {
                 // Damage grows per hit: with damage 10, the first hit sends 10 and the second 10 +
                 // 1*10*3 = 40.
-                tPv.RPC("OnAttackDam", PhotonTargets.All, (float)damage + (float)count * (float)damage * 3f, pvId);
+                tPv.RPC("OnAttackDam", PhotonTargets.All, (float)damage + count * (float)damage * 3f, pvId);
                 count++;
             }
             // Checked after the RPC, so exactly two hits land while tPv is set; without tPv count

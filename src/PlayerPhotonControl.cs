@@ -297,14 +297,14 @@ public class PlayerPhotonControl : Photon.MonoBehaviour
       ExpDist = 9999;
     if (isZombie == true)
     {
-      if ((int)animalCode >= 0 && (int)animalCode <= 30)
+      if (animalCode >= 0 && animalCode <= 30)
       {
         if ((int)TagManager.instans.MyAnimalCode == 99)
         {
-          if ((int)animalCode < 20)
+          if (animalCode < 20)
             exp /= 2;
         }
-        else if ((int)animalCode >= 20)
+        else if (animalCode >= 20)
           exp /= 2;
       }
     }
@@ -316,9 +316,9 @@ public class PlayerPhotonControl : Photon.MonoBehaviour
     if (finalAttacker == true)
     {
       GameObject[] objs = GameObject.FindGameObjectsWithTag("TE");
-      int kill = ObscuredPrefs.GetInt("KillCode"+(int)animalCode+"/"+GameManager.instans.slot);
+      int kill = ObscuredPrefs.GetInt("KillCode"+animalCode+"/"+GameManager.instans.slot);
       kill += 1;
-      ObscuredPrefs.SetInt("KillCode"+ (int)animalCode + "/" + GameManager.instans.slot,kill);
+      ObscuredPrefs.SetInt("KillCode"+ animalCode + "/" + GameManager.instans.slot,kill);
       ps.KillUp();
       for (int a=0;a<objs.Length;a++)
       {
@@ -652,12 +652,12 @@ public class PlayerPhotonControl : Photon.MonoBehaviour
   }
 
   [PunRPC]
-  void SetBiteInfo(int in1, int in2, int in3, int in4)
+  void SetBiteInfo(int weight, int bitePlayer1, int bitePlayer2, int bitePlayer3)
   {
-    bc.weight = in1;
-    bc.bitePlayer1 = in2;
-    bc.bitePlayer2 = in3;
-    bc.bitePlayer3 = in4;
+    bc.weight = weight;
+    bc.bitePlayer1 = bitePlayer1;
+    bc.bitePlayer2 = bitePlayer2;
+    bc.bitePlayer3 = bitePlayer3;
   }
 
   [PunRPC]

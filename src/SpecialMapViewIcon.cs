@@ -126,7 +126,7 @@ public class SpecialMapViewIcon : MonoBehaviour
 		} else if (sms == SpecialMapState.Zombie) {
 			int i = ObscuredPrefs.GetInt ("EventJoin" + GameManager.instans.slot) + 1;
 			if (i < 501) {
-				ObscuredPrefs.SetInt ("EventJoin" + GameManager.instans.slot, i);;
+				ObscuredPrefs.SetInt ("EventJoin" + GameManager.instans.slot, i);
 			}			
 			ObscuredPrefs.SetInt ("MapSelectIndex" + GameManager.instans.slot, 13);
 			PhotonNetwork.Disconnect ();

@@ -76,7 +76,6 @@ public class TagChange : MonoBehaviour {
 
 	GameObject[] FindTeam()
 	{
-		GameObject[] go = GameObject.FindGameObjectsWithTag ("TE");
-		return go;
+		return GameObject.FindGameObjectsWithTag ("TE");
 	}
 }
