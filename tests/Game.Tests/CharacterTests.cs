@@ -3,7 +3,7 @@ using UnityEngine.Purchasing;
 using CodeStage.AntiCheat.ObscuredTypes;
 using Xunit;
 
-// Jobs 7 to 9: create a character, the zombie lobby's name, the lobby slots.
+// Create a character, the zombie lobby's name, the lobby slots.
 public class CharacterTests : TestBase
 {
 	const string Hint = "3 to 8 letters";

@@ -4,7 +4,7 @@ using UnityEngine;
 using CodeStage.AntiCheat.ObscuredTypes;
 using Xunit;
 
-// Jobs 17 to 20: eating, the bite, team summon and nearby checks, chat.
+// Eating, the bite, team summon and nearby checks, chat.
 public class EatTests : TestBase
 {
 	FieldMap.Scene s;

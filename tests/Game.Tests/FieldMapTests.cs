@@ -4,7 +4,7 @@ using UnityEngine.Advertisements;
 using CodeStage.AntiCheat.ObscuredTypes;
 using Xunit;
 
-// Job 10: entering a field map (MapPhotonConnect, DemoRPGMovement.OnJoinedRoom); job 11: the
+// Entering a field map (MapPhotonConnect, DemoRPGMovement.OnJoinedRoom); the
 // player's stats and HUD (PlayerStat.Init from PlayerPhotonControl.Start, StatChecker).
 public class FieldMapTests : TestBase
 {

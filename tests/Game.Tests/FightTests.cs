@@ -4,7 +4,7 @@ using CodeStage.AntiCheat.ObscuredTypes;
 using Xunit;
 using CS = CharacterState;
 
-// Issue 6, jobs 12 to 16.
+// Moving, fighting, skills, death and respawn, experience and the master checks.
 public class FightTests : TestBase
 {
 	FieldMap.Scene s;

@@ -9,7 +9,7 @@ using UnityEngine.Advertisements;
 using CodeStage.AntiCheat.ObscuredTypes;
 using Xunit;
 
-// Jobs 1 to 5: boot, server settings, intro walk, map gate, leaving scenes.
+// Boot, server settings, intro walk, map gate, leaving scenes.
 public class FlowTests : TestBase
 {
 	static volatile string body;

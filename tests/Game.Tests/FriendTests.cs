@@ -2,7 +2,7 @@ using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 using Xunit;
 
-// Job 33: the friend scene (list, search over every server, go to a friend, delete) and the friend list rules.
+// The friend scene (list, search over every server, go to a friend, delete) and the friend list rules.
 public class FriendTests : TestBase
 {
 	static UILabel Label(string name, Transform parent)

@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using Xunit;
 
-// Job 6: texts chosen by the system language (the engine's UNITY_LANGUAGE setting).
+// Texts chosen by the system language (the engine's UNITY_LANGUAGE setting).
 public class LanguageTests : TestBase
 {
 	static UILabel Changer(bool isAll)

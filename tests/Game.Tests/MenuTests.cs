@@ -3,7 +3,7 @@ using UnityEngine.Advertisements;
 using CodeStage.AntiCheat.ObscuredTypes;
 using Xunit;
 
-// Issue 8, jobs 21 to 25: player info popup, trophies, mastery, zombie upgrade, finding aids.
+// Player info popup, trophies, mastery, zombie upgrade, finding aids.
 public class MenuTests : TestBase
 {
 	FieldMap.Scene map;

@@ -5,7 +5,7 @@ using CodeStage.AntiCheat.ObscuredTypes;
 using Xunit;
 using P = CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs;
 
-// Issue 9, jobs 26-30: the field map with the special map's objects.
+// The field map with the special map's objects.
 public class ModeTests : TestBase
 {
 	SpecialMapManager sm;
@@ -87,7 +87,7 @@ public class ModeTests : TestBase
 		Rules();
 	}
 
-	// Job 26 on the master, a Lion (team B): no stats; kills by the dying one's code; B loses.
+	// Group battle on the master, a Lion (team B): no stats; kills by the dying one's code; B loses.
 	[Fact]
 	public void GroupAndZombieBattles()
 	{
@@ -134,7 +134,7 @@ public class ModeTests : TestBase
 		Assert.Equal(("SceneChanger", 3), (string.Join(",", EngineLoop.loadedLevels), P.GetInt("MapSelectIndex0")));
 	}
 
-	// Job 27. Awake reads the UTC hour; the test sets it as the clock would.
+	// Event maps: Awake reads the UTC hour; the test sets it as the clock would.
 	[Fact]
 	public void EventIconByHour()
 	{
@@ -166,7 +166,7 @@ public class ModeTests : TestBase
 		return Add<StatueObj>("Statue", st => (st.isGrassTeam, st.nomalObj, st.brokenObj) = (grass, Obj("Stone", st, true), Obj("Broken", st)), view);
 	}
 
-	// Job 28 on the master, a Giraffe (grass): rules until the start; hits kept in 1..15.
+	// Champions battle on the master, a Giraffe (grass): rules until the start; hits kept in 1..15.
 	[Fact]
 	public void ChampionsBrokenStoneEndsTheBattle()
 	{
@@ -204,7 +204,7 @@ public class ModeTests : TestBase
 		return GameObject.FindGameObjectWithTag("Monster");
 	}
 
-	// Job 29, dragon map: the first boss after 5 + 15 s, the next 180 s after it is gone.
+	// Dragon map: the first boss after 5 + 15 s, the next 180 s after it is gone.
 	[Fact]
 	public void BossesAndMonsters()
 	{
@@ -266,7 +266,7 @@ public class ModeTests : TestBase
 		return rag;
 	}
 
-	// Job 30: another's ragdoll only retagged; yours carried along both arcs; a second waits.
+	// Altar: another's ragdoll only retagged; yours carried along both arcs; a second waits.
 	[Fact]
 	public void AltarCarriesYourOwnRagdoll()
 	{

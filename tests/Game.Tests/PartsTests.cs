@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-// Job 37: the small parts, each run from its start.
+// The small parts, each run from its start.
 public class PartsTests : TestBase
 {
 	public class Probe : MonoBehaviour

@@ -2,7 +2,7 @@ using UnityEngine;
 using CodeStage.AntiCheat.ObscuredTypes;
 using Xunit;
 
-// Job 31: the PvP fight; job 32: mating, the pet's name tag, BabyCamButtons.
+// The PvP fight; mating, the pet's name tag, BabyCamButtons.
 public class PvpLoveTests : TestBase
 {
 	FightManager fight;
